@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class SetArabicTextExample : MonoBehaviour {
+
+    public string text;
+    public bool tash;
+
+	void Start () {
+        this.gameObject.guiText.text = ArabicSupport.ArabicFixer.Fix( this.text, true, true);
+    }
+	
+	void Update () 
+	{	
+	    
+	}
+}
