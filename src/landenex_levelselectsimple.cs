@@ -187,7 +187,7 @@ public class Landenex_LevelSelectSimple : LandenexMenu
             if (inTweenie != null)
                 GameObject.DestroyImmediate(inTweenie.gameObject);
             disableButtonUpdate = true;
-            outTweenie = Tweenie.makeTweenie().tween(0, -140, HandleHandlecallBackMethod_callBack2).setInstant();
+            outTweenie = Tweenie.makeTweenie().tween(0, -140, HandleHandlecallBackMethod_callBack2).setInstant(true);
         }
 
         if (inString == "goleft")
@@ -203,7 +203,7 @@ public class Landenex_LevelSelectSimple : LandenexMenu
             if (inTweenie != null)
                 GameObject.DestroyImmediate(inTweenie.gameObject);
             disableButtonUpdate = true;
-            outTweenie = Tweenie.makeTweenie().tween(0, 140, HandleHandlecallBackMethod_callBack2).setInstant();
+            outTweenie = Tweenie.makeTweenie().tween(0, 140, HandleHandlecallBackMethod_callBack2).setInstant(true);
         }
     }
 

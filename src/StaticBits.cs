@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// App constants: the store links and the bundle id.
+/// </summary>
+public class StaticBits
+{
+    public static string bundleID = "com.landenex.stuntrace";
+    public static string moreGamesURL = "https://play.google.com/store/apps/developer?id=Landenex";
+
+    public static void RateMe()
+    {
+        Application.OpenURL("https://play.google.com/store/apps/details?id=" + bundleID);
+    }
+}
