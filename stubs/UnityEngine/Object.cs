@@ -159,7 +159,7 @@ namespace UnityEngine
             if (value == _active) return;
             bool was = activeInHierarchy;
             _active = value;
-            if (was != activeInHierarchy) EngineHost.ActivationChanged(this, !was);
+            if (was != activeInHierarchy && !EngineHost.LoadingScene) EngineHost.ActivationChanged(this, !was);
         }
 
         internal void SetActiveQuietly(bool value) { _active = value; }
@@ -187,7 +187,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component c = AddComponentQuietly(type);
-            if (c is MonoBehaviour && activeInHierarchy && !isAsset)
+            if (c is MonoBehaviour && activeInHierarchy && !isAsset && !EngineHost.LoadingScene)
                 EngineHost.Wake((MonoBehaviour)c);
             return c;
         }

@@ -1,0 +1,29 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void TitleComesUpWithLevelOneOpenAndTheRestLocked()
+    {
+        TestGame.Start();
+        string shown = TestGame.Run("show");
+        Assert.Equal("landenex_intro", TestGame.Menu);
+        Assert.Contains("level_1/text_title: [FFFFFF][DFC960]01", shown);
+        Assert.Contains("level_2/text_locked: [F83636]locked", shown);
+        Assert.DoesNotContain("EXCEPTION", TestGame.Run("frames 5"));
+    }
+
+    [Fact]
+    public void InitRegistersTheNineVehiclesAndSavesTheStartingUnlocks()
+    {
+        TestGame.Start();
+        Assert.Equal(9, AirportManager.getNumAirplanes());
+        Assert.Equal("MAINBOOTY_police1", AirportManager.airplaneFromId(1).resString);
+        Assert.Equal(-1, AirportManager.airplaneFromId(3).cost);
+        Assert.Equal(1, PlayerPrefs.GetInt("airports_unlocked_2"));
+        Assert.Equal(1, PlayerPrefs.GetInt("upgrades_unlocked_0"));
+        Assert.False(UpgradeManager.isUpgradeUnlocked(1));
+    }
+}

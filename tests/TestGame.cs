@@ -1,0 +1,86 @@
+// Starts the game for a test as a fresh process would: every static of the game's assembly back to
+// its initial value, the engine emptied, PlayerPrefs in a file of the test's own.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class TestGame
+{
+    public static string PrefsFile;
+
+    /// <summary>Boots the example's scene on new prefs (key=value ints) and runs ten frames.</summary>
+    public static void Start(params string[] prefs)
+    {
+        PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        PlayerPrefs.FilePath = PrefsFile;
+        foreach (string p in prefs)
+            PlayerPrefs.SetInt(p.Split('=')[0], int.Parse(p.Split('=')[1]));
+        PlayerPrefs.Save();
+        Boot();
+    }
+
+    /// <summary>Starts again on the same prefs file, as a player reopening the game.</summary>
+    public static void Boot()
+    {
+        EngineHost.Reset();
+        if (initial == null)
+        {
+            initial = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type t in typeof(LevelManager).Assembly.GetTypes())
+            {
+                if (t.IsGenericTypeDefinition) continue;
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly) initial.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> p in initial)
+            p.Key.SetValue(null, Copy(p.Value));
+        GameHost.PrefsFile = PrefsFile;
+        WWW.ServerFolder = null;
+        GameHost.Boot();
+        GameHost.Frames(10);
+    }
+
+    static List<KeyValuePair<FieldInfo, object>> initial;
+
+    /// <summary>A fresh copy of a collection or array, so no run sees another's contents.</summary>
+    static object Copy(object v)
+    {
+        if (v is Array) return ((Array)v).Clone();
+        if (v != null && v.GetType().IsGenericType && v is IEnumerable && v.GetType().Namespace == "System.Collections.Generic")
+            return Activator.CreateInstance(v.GetType(), v);
+        return v;
+    }
+
+    public static string Menu { get { return LandenexManager.self.getCurrentMenuName(); } }
+
+    public static T Get<T>(string menu) where T : Component
+    {
+        return GameHost.Menu(menu).GetComponent<T>();
+    }
+
+    /// <summary>Runs commands as typed into the example and returns what they printed.</summary>
+    public static string Run(params string[] commands)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter old = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            foreach (string c in commands) GameHost.Command(c);
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return output.ToString();
+    }
+}
