@@ -213,9 +213,6 @@ public class Landenex_VSelect : LandenexMenu {
 		// Assigning through the property re-runs the full selection setup, with the stored id as
 		// the starting plane.
 		selectedPlane = AirportManager.selectedAirplaneId;
-		// Reset after the setter, which may have set it to 2, so a texture load started here is
-		// not followed by a delayed showPlane.
-		loadingVisible = -1;
 		CameraFollow2D.self.doChase(true);
 		base.popUp();
 	}

@@ -22,8 +22,10 @@ public class StartTests
         Assert.Equal(9, AirportManager.getNumAirplanes());
         Assert.Equal("MAINBOOTY_police1", AirportManager.airplaneFromId(1).resString);
         Assert.Equal(-1, AirportManager.airplaneFromId(3).cost);
-        Assert.Equal(1, PlayerPrefs.GetInt("airports_unlocked_2"));
-        Assert.Equal(1, PlayerPrefs.GetInt("upgrades_unlocked_0"));
+        Assert.StartsWith("1,1,1,0,", PlayerPrefs.GetString("airports_unlocked", ""));
+        UpgradeManager.reloadStats();
+        Assert.True(UpgradeManager.isAirportUnlocked(2));
+        Assert.True(UpgradeManager.isUpgradeUnlocked(0));
         Assert.False(UpgradeManager.isUpgradeUnlocked(1));
     }
 }

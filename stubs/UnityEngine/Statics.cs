@@ -144,6 +144,12 @@ namespace UnityEngine
             return Store.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
         }
         public static void SetInt(string key, int value) { Store[key] = value; }
+        public static string GetString(string key, string defaultValue)
+        {
+            object v;
+            return Store.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+        }
+        public static void SetString(string key, string value) { Store[key] = value; }
         public static void SetFloat(string key, float value) { Store[key] = value; }
         public static void DeleteAll() { Store.Clear(); }
 
