@@ -149,7 +149,7 @@ public class Landenex_LevelPassed : LandenexMenu {
 	
 	public void bounceStar1()
 	{
-		if (isShowing)
+		if (!isShowing)
 			return;
 		
 		if (star1Enabled)
@@ -169,7 +169,7 @@ public class Landenex_LevelPassed : LandenexMenu {
 	
 	public void bounceStar2()
 	{
-		if (isShowing)
+		if (!isShowing)
 			return;
 		
 		if (star2Enabled)
@@ -189,7 +189,7 @@ public class Landenex_LevelPassed : LandenexMenu {
 	
 	public void bounceStar3()
 	{
-		if (isShowing)
+		if (!isShowing)
 			return;
 		
 		if (star3Enabled)

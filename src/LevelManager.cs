@@ -218,6 +218,7 @@ public class LevelManager : MonoBehaviour {
 
     public static void LevelCrash() {
         playing = false;
+        Persistent.self.totalCrashesWithoutVictory++;
         Debug.Log("TODO: LevelManager.LevelCrash()");
 
         if(Persistent.crash_reason == Persistent.CRASH_REASON_TOOCLOSE) {

@@ -2449,9 +2449,9 @@ public class Motorcycle_Controller : MonoBehaviour
 			}
 		}
 		
-		// Fires once, m_raceFinishTimeoutDelay after the player finishes; only positions 1 and 2
-		// complete the level.
-		if(!Persistent.suppressRaceFinish && _raceFinishTimeoutTime > -1 && Time.time > _raceFinishTimeoutTime)
+		// Fires once, m_raceFinishTimeoutDelay after the player finishes, unless the level has
+		// already ended; only positions 1 and 2 complete the level.
+		if(!Persistent.suppressRaceFinish && LevelManager.playing && _raceFinishTimeoutTime > -1 && Time.time > _raceFinishTimeoutTime)
 		{
 			_raceFinishTimeoutTime = -1;
 			if(RaceManager.getPositionForCompetitor(myID) < 3)

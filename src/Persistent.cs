@@ -76,11 +76,18 @@ public class Persistent : MonoBehaviour
             toastTimer -= Time.deltaTime;
     }
 
+    /// <summary>
+    /// The game modes run only while a level is being played, not behind the result or loading
+    /// screens.
+    /// </summary>
     void FixedUpdate()
     {
-        LevelScript.fixedTick();
-        Game_Hoopy.fixedTick();
-        Game_Tutorial.fixedTick();
+        if (LevelManager.playing)
+        {
+            LevelScript.fixedTick();
+            Game_Hoopy.fixedTick();
+            Game_Tutorial.fixedTick();
+        }
         FastGrass.FixedUpdate();
     }
 

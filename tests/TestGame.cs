@@ -60,6 +60,14 @@ static class TestGame
         return v;
     }
 
+    /// <summary>Loads a level as the briefing's play does and runs until it is being ridden.</summary>
+    public static void Ride(int level)
+    {
+        LevelManager.briefCache = level;
+        LevelManager.loadFromBrief();
+        GameHost.Frames(90);
+    }
+
     public static string Menu { get { return LandenexManager.self.getCurrentMenuName(); } }
 
     public static T Get<T>(string menu) where T : Component
