@@ -51,6 +51,11 @@ public static class GameHost
         "LandenexManager | LandenexManager | _currentMenu=null",
         "LandenexManager/landenex_intro | Landenex_Intro",
         "LandenexManager/landenex_intro/levelselect | Landenex_LevelSelectSimple | forcePopTest=true",
+        "LandenexManager/landenex_intro/levelselect/btn_buy | LandenexButton | myString=buy useOnClickMethod=true",
+        "LandenexManager/landenex_intro/levelselect/btn_reset | LandenexButton | myString=reset useOnClickMethod=true",
+        "LandenexManager/landenex_intro/levelselect/btn_goright | LandenexButton | myString=goright useOnClickMethod=true",
+        "LandenexManager/landenex_intro/levelselect/btn_goleft | LandenexButton | myString=goleft useOnClickMethod=true",
+        "LandenexManager/landenex_intro/levelselect/btn_debug | LandenexButton | myString=debug useOnClickMethod=true isDebug=true",
         "LandenexManager/landenex_tiltselect | Landenex_TiltSelect",
         "LandenexManager/landenex_tiltselect/cb_rightHanded | LandenexCheckBox | myString=cb_righthanded useOnClickMethod=true",
         "LandenexManager/landenex_vselect | Landenex_VSelect",
@@ -66,9 +71,12 @@ public static class GameHost
         "LandenexManager/landenex_purchase/sub_avail | LandenexSubText | text=Unlock_SP_all_SP_vehicles_SP_and_SP_levels",
         "LandenexManager/landenex_purchase/sub_buying | LandenexSubText | text=Buying...",
         "LandenexManager/landenex_purchase/sub_bought | LandenexSubText | text=Thank_SP_you!",
-        "LandenexManager/landenex_purchase/sub_restoring | LandenexSubText | text=Restoring_SP_purchases...",
+        "LandenexManager/landenex_purchase/sub_restoring | LandenexSubText | text=Restoring_SP_purchases... active=false",
+        "LandenexManager/landenex_purchase/sub_error",
+        "LandenexManager/landenex_purchase/sub_error/txt_error | LandenexSubText",
+        "LandenexManager/landenex_purchase | | txt_error=@sub_error/txt_error",
         "LandenexManager/landenex_purchase/btn_unlock_all_vehicles | LandenexButton | myString=flyplane_unlock_all_vehicles useOnClickMethod=true",
-        "LandenexManager/landenex_purchase/btn_unlock_all_vehicles_disabled | LandenexButton",
+        "LandenexManager/landenex_purchase/btn_unlock_all_vehicles_disabled | LandenexButton | myString=flyplane_unlock_all_vehicles useOnClickMethod=true",
         "LandenexManager/landenex_pausemenu | Landenex_PauseMenu",
         "LandenexManager/landenex_pausemenu/cb_tiltControls | LandenexCheckBox | myString=cb_controls useOnClickMethod=true",
         "LandenexManager/landenex_pausemenu/cb_shadows | LandenexCheckBox | myString=cb_ai useOnClickMethod=true",
@@ -281,7 +289,8 @@ public static class GameHost
     public static void Click(string menu, string myString)
     {
         GameObject m = Menu(menu);
-        LandenexButton button = Buttons(m.transform).FirstOrDefault(b => b.myString == myString);
+        LandenexButton button = Buttons(m.transform).Where(b => b.myString == myString)
+            .OrderBy(b => b.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
         if (button == null)
         {
             GameObject go = new GameObject("btn_" + myString);

@@ -38,11 +38,26 @@ static class TestGame
                 if (t.IsGenericTypeDefinition) continue;
                 RuntimeHelpers.RunClassConstructor(t.TypeHandle);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsLiteral && !f.IsInitOnly) initial.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+                    if (!f.IsLiteral && (!f.IsInitOnly || f.GetValue(null) is IEnumerable)) initial.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
             }
         }
         foreach (KeyValuePair<FieldInfo, object> p in initial)
-            p.Key.SetValue(null, Copy(p.Value));
+        {
+            if (!p.Key.IsInitOnly)
+            {
+                p.Key.SetValue(null, Copy(p.Value));
+                continue;
+            }
+            // a readonly collection is emptied and refilled in place
+            object live = p.Key.GetValue(null);
+            if (live == null || live is Array || live is string) continue;
+            live.GetType().GetMethod("Clear").Invoke(live, null);
+            foreach (object item in (IEnumerable)p.Value)
+            {
+                if (live is IDictionary) ((IDictionary)live).Add(item.GetType().GetProperty("Key").GetValue(item), item.GetType().GetProperty("Value").GetValue(item));
+                else live.GetType().GetMethod("Add").Invoke(live, new[] { item });
+            }
+        }
         GameHost.PrefsFile = PrefsFile;
         WWW.ServerFolder = null;
         GameHost.Boot();
