@@ -15,6 +15,9 @@ static class TestGame
 {
     public static string PrefsFile;
 
+    /// <summary>The folder standing in for the ad servers in the next Start, or null for no network.</summary>
+    public static string ServerFolder;
+
     /// <summary>Boots the example's scene on new prefs (key=value ints) and runs ten frames.</summary>
     public static void Start(params string[] prefs)
     {
@@ -59,7 +62,7 @@ static class TestGame
             }
         }
         GameHost.PrefsFile = PrefsFile;
-        WWW.ServerFolder = null;
+        WWW.ServerFolder = ServerFolder;
         GameHost.Boot();
         GameHost.Frames(10);
     }
