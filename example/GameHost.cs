@@ -274,12 +274,14 @@ public static class GameHost
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
-    /// <summary>The menu object with that name under LandenexManager, shown or not.</summary>
+    /// <summary>The menu object with that name under LandenexManager, shown or not, else the scene object of that name.</summary>
     public static GameObject Menu(string name)
     {
         GameObject manager = GameObject.Find("LandenexManager");
         foreach (Transform t in manager.transform)
             if (t.name.ToLower() == name.ToLower()) return t.gameObject;
+        GameObject other = GameObject.Find(name);
+        if (other != null) return other;
         throw new ArgumentException("no menu " + name);
     }
 

@@ -54,7 +54,7 @@ public static class SceneBuilder
         throw new ArgumentException("no type " + name);
     }
 
-    /// <summary>field=value on the first component of the object that has that field; "active=false" deactivates it.</summary>
+    /// <summary>field=value on every component of the object that has that field; "active=false" deactivates it.</summary>
     static void Assign(GameObject go, string assignment)
     {
         int eq = assignment.IndexOf('=');
@@ -66,14 +66,17 @@ public static class SceneBuilder
         if (field == "layer") { go.layer = int.Parse(value); return; }
         if (field == "position") { go.transform.localPosition = ParseVector(value); return; }
         if (field == "euler") { go.transform.localEulerAngles = ParseVector(value); return; }
+        bool found = false;
         foreach (Component c in AllComponents(go))
         {
             FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) { f.SetValue(c, Parse(go, value, f.FieldType)); return; }
             PropertyInfo p = c.GetType().GetProperty(field, BindingFlags.Instance | BindingFlags.Public);
-            if (p != null && p.CanWrite) { p.SetValue(c, Parse(go, value, p.PropertyType)); return; }
+            if (f != null) f.SetValue(c, Parse(go, value, f.FieldType));
+            else if (p != null && p.CanWrite) p.SetValue(c, Parse(go, value, p.PropertyType));
+            else continue;
+            found = true;
         }
-        throw new ArgumentException(go.name + " has no field " + field);
+        if (!found) throw new ArgumentException(go.name + " has no field " + field);
     }
 
     static IEnumerable<Component> AllComponents(GameObject go)

@@ -136,6 +136,12 @@ public class LevelDetails : MonoBehaviour
 
 		if (LevelDetails.self != null)
 		{
+			// The spawned vehicles are not children of the level, so they go with it here.
+			foreach (Motorcycle_Controller car in LevelDetails.self.spawnedCars)
+			{
+				if (car != null)
+					Object.DestroyImmediate(car.gameObject);
+			}
 			Object.DestroyImmediate(LevelDetails.self.gameObject);
 		}
 		LevelDetails.self = null;

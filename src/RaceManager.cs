@@ -38,13 +38,14 @@ public class RaceManager
     }
 
     /// <summary>
-    /// Ranks the competitors by distance covered, furthest first; on equal distance the lower id
-    /// ranks first.
+    /// Ranks the competitors by distance covered, furthest first; on equal distance the one that
+    /// was ahead stays ahead.
     /// </summary>
     public static void recalculatePositions()
     {
         List<int> order = new List<int>(distances.Keys);
-        order.Sort((a, b) => distances[a] != distances[b] ? distances[b].CompareTo(distances[a]) : a.CompareTo(b));
+        order.Sort((a, b) => distances[a] != distances[b] ? distances[b].CompareTo(distances[a])
+            : getPositionForCompetitor(a).CompareTo(getPositionForCompetitor(b)));
 
         positions.Clear();
         for (int i = 0; i < order.Count; i++)
