@@ -21,10 +21,10 @@ public static class GameHost
         "Persistent/radar_quad | MeshRadar",
         "SolidTime | SolidTime",
         "Main Camera | Camera Rigidbody CameraFollow2D SetCullRanges | tag=MainCamera",
-        "UI Camera | Camera LandenexCam",
+        "UI Camera | Camera LandenexCam | position=0,0,-10",
         "ControlHandler | ControlHandler",
-        "ControlHandler/joystick | UIJoystick UISwitchable UISprite",
-        "ControlHandler/throttleStick | UIJoystick UISwitchable UISprite | restsAtBottom=true",
+        "ControlHandler/joystick | UIJoystick UISwitchable UISprite | position=-5,-2,0",
+        "ControlHandler/throttleStick | UIJoystick UISwitchable UISprite | restsAtBottom=true position=5,-2,0",
         "ControlHandler/btnOtherBrake | LandenexClick UISwitchable UISprite",
         "ControlHandler/btnOtherOver | UISwitchable UISprite",
         "ControlHandler/btnUp | LandenexClick UISwitchable UISprite",
@@ -40,7 +40,9 @@ public static class GameHost
         "ControlHandler/btnMoreGames | LandenexButton | myString=global_moregames useOnClickMethod=true",
         "LandenexHud | LandenexHud",
         "SoundHandler | SoundHandler",
-        "Instructor | Instructor",
+        "Instructor | Instructor | arrowList=@arrow_throttle_up,@arrow_tilt_back,@phone_tilt_back,@arrow_waypoint,@arrow_throttle_down,@arrow_brake",
+        "Instructor/arrow_throttle_up", "Instructor/arrow_tilt_back", "Instructor/phone_tilt_back",
+        "Instructor/arrow_waypoint", "Instructor/arrow_throttle_down", "Instructor/arrow_brake",
         "UpgradeManager | UpgradeManager",
         "RandomAdvert | RandomAdvert",
         "GameManager | GameManager",
@@ -116,29 +118,49 @@ public static class GameHost
         yield return "LandenexManager/landenex_shop | | airportButtons= upgradeButtons= airplaneButtons=" + string.Join(",", vehicleButtons);
     }
 
-    // A level: start points, a lap of waypoints in three lanes, a goal and the per-level flags.
+    // A level: start points, a lap of waypoints in three lanes, a pickup, the gadgets and tagged
+    // trigger volumes (named by the number they carry) and the per-level flags. Odd levels are
+    // goal levels with three rings; level 1 is the tutorial, level 3 has lightning.
     static IEnumerable<string> LevelRows(int n)
     {
         string root = "lev_" + n;
+        bool goal = n % 2 == 1;
         yield return root + " | LevelDetails DeleteTestStuff DayNightManager | m_levelID=" + n
-            + " m_startPoints=@start_0,@start_1,@start_2,@start_3 isHoopy=false isTutorial=" + (n == 1 ? "true" : "false")
-            + " enableLightning=" + (n == 1 ? "true" : "false");
+            + " m_startPoints=@start_0,@start_1,@start_2,@start_3 isHoopy=" + goal.ToString().ToLower()
+            + " isTutorial=" + (n == 1 ? "true" : "false") + " enableLightning=" + (n == 3 ? "true" : "false");
         for (int i = 0; i < 4; i++)
             yield return root + "/start_" + i + " | | position=" + (i % 2 * 4 - 2) + ",0," + (-4 * (i / 2));
         const int waypoints = 8;
+        string[] lanes = { "L", "C", "R" };
         for (int i = 0; i < waypoints; i++)
         {
             double a = 2 * Math.PI * i / waypoints;
-            string[] lanes = { "L", "C", "R" };
             for (int lane = 0; lane < 3; lane++)
             {
                 float radius = 60 + (lane - 1) * 4;
-                string pos = (radius * Math.Sin(a) - 60).ToString("F1", CultureInfo.InvariantCulture) + ",0," + (radius * Math.Cos(a) - 60 + 60 * 1).ToString("F1", CultureInfo.InvariantCulture);
+                string pos = (radius * Math.Sin(a)).ToString("F1", CultureInfo.InvariantCulture) + ",0," + (60 - radius * Math.Cos(a)).ToString("F1", CultureInfo.InvariantCulture);
                 yield return root + "/waypointholder_" + i + lanes[lane] + " | Waypoint WaypointTrigger BoxCollider | m_Index=" + i + " m_Location=" + lanes[lane] + " isTrigger=true position=" + pos;
             }
         }
-        yield return root + "/goal | LevelGoal BoxCollider | position=0,0,120";
-        yield return root + "/pickup | CObject BoxCollider | m_isCollectable=true isTrigger=true position=0,0,20";
+        if (goal)
+        {
+            yield return root + "/goal | LevelGoal BoxCollider | position=0,0,120";
+            for (int i = 0; i < 3; i++)
+            {
+                yield return root + "/ring_" + i + " | LoopScript BoxCollider | id=" + i + " tag=LoopTrigger isTrigger=true position=0,5," + (30 + 30 * i);
+                yield return root + "/ring_" + i + "/Quad | MeshRenderer";
+                yield return root + "/ring_" + i + "/Arrow | MeshRenderer";
+            }
+        }
+        yield return root + "/pickup | CObject BoxCollider MeshRenderer | m_isCollectable=true isTrigger=true position=0,0,20";
+        yield return root + "/portal_in | CPortal BoxCollider MeshRenderer | isStart=true target=@../portal_out isTrigger=true position=20,0,0";
+        yield return root + "/portal_out | CPortal BoxCollider MeshRenderer | forcedExitSpeed=30 isTrigger=true position=-20,0,100";
+        yield return root + "/flipper | CFlipper BoxCollider MeshRenderer | forcedExitSpeed=25 isTrigger=true position=10,0,40";
+        yield return root + "/doom | CDoomMachine Rigidbody BoxCollider MeshRenderer | position=-10,0,40";
+        string[] volumes = { "FlyTriggerForward 1500", "FlyTriggerLeft fly_left", "FlyTriggerRight fly_right", "MinVeloTrigger 20",
+            "NegateVeloTrigger 15", "CannonTrigger 40", "RedirectTrigger 1", "TunnelTrigger tunnel", "GravityTrigger gravity", "MUD mud", "OOBTrigger oob" };
+        foreach (string v in volumes)
+            yield return root + "/" + v.Split(' ')[1] + " | BoxCollider | tag=" + v.Split(' ')[0] + " isTrigger=true";
     }
 
     static IEnumerable<string> VehicleRows(string name)
@@ -239,6 +261,25 @@ public static class GameHost
                 case "click":
                     Click(words[1], words[2]);
                     break;
+                case "touch":
+                    Touch(int.Parse(words[1]), F(words[2]), F(words[3]));
+                    break;
+                case "untouch":
+                    Untouch(int.Parse(words[1]));
+                    break;
+                case "tilt":
+                    Input.acceleration = new Vector3(F(words[1]), F(words[2]), -1);
+                    break;
+                case "axis":
+                    Input.SetAxis(words[1], F(words[2]));
+                    break;
+                case "button":
+                    Input.SetButton(words[1], words[2] == "on");
+                    break;
+                case "mouse":
+                    Input.mousePosition = new Vector3(F(words[1]), F(words[2]), 0);
+                    Input.SetMouseButton(0, words.Length < 4 || words[3] != "up");
+                    break;
                 case "trigger":
                     Trigger(words[1], words[2]);
                     break;
@@ -261,6 +302,25 @@ public static class GameHost
             Console.WriteLine("bad command: " + line + " (" + e.Message + ")");
         }
         return !EngineHost.QuitRequested;
+    }
+
+    static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>Finger id touches (or moves to) screen point x,y; it stays down until untouch.</summary>
+    public static void Touch(int id, float x, float y)
+    {
+        List<Touch> touches = Input.touches.ToList();
+        int i = touches.FindIndex(t => t.fingerId == id);
+        Touch touch = new Touch { fingerId = id, position = new Vector2(x, y), phase = i < 0 ? TouchPhase.Began : TouchPhase.Moved };
+        if (i < 0) touches.Add(touch); else touches[i] = touch;
+        Input.touches = touches.ToArray();
+    }
+
+    public static void Untouch(int id)
+    {
+        Input.touches = Input.touches.Select(t => t.fingerId == id ? new Touch { fingerId = id, position = t.position, phase = TouchPhase.Ended } : t).ToArray();
+        Frames(1);
+        Input.touches = Input.touches.Where(t => t.fingerId != id).ToArray();
     }
 
     public static void Frames(int n)
@@ -345,6 +405,7 @@ public static class GameHost
                     sb.AppendLine("  car " + car.myID + ": " + car.name + (car.myID == 0 ? " (player)" : " (AI)")
                         + " lap " + car.currentLap + " position " + RaceManager.getPositionForCompetitor(car.myID));
         }
+        if (Instructor.isFlashing && Instructor.self != null) sb.AppendLine("hint: " + Instructor.self.instructorText.text);
         if (Persistent.toastTimer > 0 && Persistent.toastText != "") sb.AppendLine("toast: " + Persistent.toastText);
         return sb.ToString();
     }

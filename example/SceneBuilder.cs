@@ -1,7 +1,7 @@
 // Builds objects from a short table, the way a saved scene or prefab would come out of Unity.
 // A row is "path | components | field=value ...": path names the object (a/b is b under a),
 // components are script or engine type names, and each field=value sets a public field.
-// A value "@x,@y" is an array of the objects at those paths under the row's object.
+// A value "@x,@y" is an array of the objects at those paths under the row's object ("@../x" a sibling).
 // Then every serialized reference still null gets a blank placeholder (FillReferences).
 using System;
 using System.Collections;
@@ -108,7 +108,7 @@ public static class SceneBuilder
         {
             Transform t = go.transform;
             foreach (string name in value.Substring(1).Split('/'))
-                t = t.Cast<Transform>().First(c => c.name == name);
+                t = name == ".." ? t.parent : t.Cast<Transform>().First(c => c.name == name);
             if (type == typeof(GameObject)) return t.gameObject;
             return typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(t.gameObject, null);
         }

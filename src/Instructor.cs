@@ -180,7 +180,8 @@ public class Instructor : MonoBehaviour {
 
         if (hideControls) {
             ControlHandler.hideControls(false);
-            LandenexHud.hideEverything();
+            // The HUD alone: its default mode would also hide this hint again.
+            LandenexHud.hideEverything(false);
             reshowControls = true;
             SoundHandler.playClip(SoundHandler.self.clip_Ding, true);
         }

@@ -1933,6 +1933,8 @@ public class Motorcycle_Controller : MonoBehaviour
 		
         if (!stay && obj.tag == "LoopTrigger") {
             _hoopCount++;
+            if (isPlayerVehicle && obj.GetComponent<LoopScript>() != null)
+                obj.GetComponent<LoopScript>().planeContact();
         }
 		
 		

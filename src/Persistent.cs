@@ -133,13 +133,15 @@ public class Persistent : MonoBehaviour
     }
 
     /// <summary>
-    /// Freezes the game while a hint or the pause menu is up.
+    /// A hint holds the game's buttons while the tutorial keeps running; the pause menu (inFlag)
+    /// also stops time.
     /// </summary>
     public static void doHintPause(bool inFlag = false)
     {
         isPausedForHint = true;
         paused = inFlag;
-        Time.timeScale = 0;
+        if (inFlag)
+            Time.timeScale = 0;
     }
 
     public static void undoHintPause()

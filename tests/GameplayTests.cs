@@ -1,0 +1,126 @@
+using UnityEngine;
+using Xunit;
+
+public class GameplayTests
+{
+    static Motorcycle_Controller Player { get { return LevelDetails.getCar(0); } }
+
+    static string Trigger(string b) { return TestGame.Run("trigger " + Player.name + " " + b); }
+
+    [Fact]
+    public void SticksSteerOnceTheTutorialHandsThemOver()
+    {
+        TestGame.Start("tilt_enabled=0");
+        TestGame.Ride(1);
+        TestGame.Run("frames 80", "touch 2 952 235", "frames 2", "touch 2 952 335", "frames 3");
+        Assert.True(ControlHandler.throttleAmount > 0.9f);
+        Assert.True(ControlHandler.throttleDown);
+        Assert.Contains("hint: Pull back to take off.", TestGame.Run("frames 150", "show"));
+        TestGame.Run("touch 1 328 235", "frames 2", "touch 1 250 235", "frames 3");
+        Assert.True(ControlHandler.leftDown);
+        Assert.True(ControlHandler.horzAmount > 0.7f);
+        TestGame.Run("touch 1 328 335", "frames 3");
+        Assert.True(ControlHandler.upDown);
+    }
+
+    [Fact]
+    public void TiltSteers()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        TestGame.Run("hold W", "frames 10", "tilt 0.5 0", "frames 5");
+        Assert.True(ControlHandler.rightDown);
+        Assert.True(Player.suspensionFL.getSteerAngle() > 0);
+        TestGame.Run("tilt -0.5 0", "frames 3");
+        Assert.True(Player.suspensionFL.getSteerAngle() < 0);
+    }
+
+    [Fact]
+    public void TutorialHintsFollowThePlayer()
+    {
+        TestGame.Start();
+        TestGame.Ride(1);
+        Assert.Contains("hint: Push the throttle to full!", TestGame.Run("frames 80", "show"));
+        Assert.True(Persistent.isPausedForHint);
+        TestGame.Run("touch 1 952 235", "frames 2", "touch 1 952 335", "frames 20");
+        Assert.False(Persistent.isPausedForHint);
+        Assert.Contains("hint: Tilt back to take off.", TestGame.Run("frames 150", "show"));
+        Assert.Contains("hint: Hit every waypoint for a", TestGame.Run("tilt 0 0.8", "frames 300", "show"));
+    }
+
+    [Fact]
+    public void RingsInOrderEarnTheThirdStar()
+    {
+        TestGame.Start();
+        TestGame.Ride(3);
+        Trigger("PlaneHoop:0");
+        Trigger("PlaneHoop:1");
+        Trigger("PlaneHoop:2");
+        Assert.True(LoopScript.did_get_all_loops);
+        Assert.False(LoopScript.missed_one_hoop);
+
+        TestGame.Ride(3);
+        Trigger("PlaneHoop:2");
+        Assert.True(LoopScript.missed_one_hoop);
+        Assert.False(LoopScript.did_get_all_loops);
+    }
+
+    [Fact]
+    public void OutOfBoundsPutsTheBikeBackOnAWaypoint()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        Player.transform.position = new Vector3(500, 0, 500);
+        Trigger("oob");
+        TestGame.Run("frames 90");
+        Assert.True(Player.transform.position.magnitude < 200);
+        Player.transform.eulerAngles = new Vector3(0, 0, 90);
+        TestGame.Run("click ControlHandler global_recover", "frames 1");
+        float roll = Player.transform.eulerAngles.z;
+        Assert.True(roll < 1f || roll > 359f);
+    }
+
+    [Fact]
+    public void APickupGivesARandomWeaponThatFires()
+    {
+        TestGame.Start();
+        TestGame.Ride(1);
+        TestGame.Run("frames 80", "touch 2 952 235", "frames 2", "touch 2 952 335", "frames 3", "untouch 2", "frames 2");
+        Trigger("pickup");
+        TestGame.Run("frames 120");
+        Assert.NotEqual(Motorcycle_Controller.WeaponType.weapon_none, Player.currentWeapon);
+        Assert.Equal(CObject.CObjectState.CObjectState_Collected, GameObject.Find("pickup").GetComponent<CObject>().m_state);
+        TestGame.Run("touch 2 952 235", "frames 2", "touch 2 952 335", "frames 3");
+        Assert.Equal(Motorcycle_Controller.WeaponType.weapon_none, Player.currentWeapon);
+    }
+
+    [Fact]
+    public void GadgetsMoveTheBike()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        Trigger("portal_in");
+        Assert.Equal(new Vector3(-20, 0, 100), Player.transform.position);
+        Trigger("40");
+        Assert.Equal(40f, Player.rigidbody.velocity.magnitude, 1);
+        Player.rigidbody.velocity = new Vector3(0, 0, 5);
+        Trigger("20");
+        Assert.Equal(20f, Player.rigidbody.velocity.magnitude, 1);
+        Player.rigidbody.velocity = new Vector3(0, 0, 5);
+        Trigger("15");
+        Assert.Equal(new Vector3(0, 0, -15), Player.rigidbody.velocity);
+        Trigger("flipper");
+        Assert.Equal(25f, Player.rigidbody.velocity.magnitude, 1);
+    }
+
+    [Fact]
+    public void CameraFollowsThePlayerAndVTogglesTheCabin()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        Assert.Same(Player.camTargPos.transform, CameraFollow2D.self.camPosTarget);
+        bool cabin = Player.getCabin();
+        TestGame.Run("key V");
+        Assert.NotEqual(cabin, Player.getCabin());
+    }
+}
