@@ -53,6 +53,7 @@ public static class GameHost
         "LandenexManager | LandenexManager | _currentMenu=null",
         "LandenexManager/landenex_intro | Landenex_Intro | botomBanner=true",
         "LandenexManager/landenex_intro/adholder | LandenexAdvertButton UITexture | myString=advert useOnClickMethod=true",
+        "LandenexManager/landenex_intro/title_ar | TextMesh MeshRenderer Fix3dTextCS | text=\u0633\u0628\u0627\u0642_SP_2",
         "LandenexManager/landenex_intro/levelselect | Landenex_LevelSelectSimple | forcePopTest=true",
         "LandenexManager/landenex_intro/levelselect/btn_buy | LandenexButton | myString=buy useOnClickMethod=true",
         "LandenexManager/landenex_intro/levelselect/btn_reset | LandenexButton | myString=reset useOnClickMethod=true",
@@ -85,6 +86,7 @@ public static class GameHost
         "LandenexManager/landenex_pausemenu/cb_shadows | LandenexCheckBox | myString=cb_ai useOnClickMethod=true",
         "LandenexManager/landenex_pausemenu/cb_drawDistance | LandenexCheckBox | myString=cb_draw_distance useOnClickMethod=true",
         "LandenexManager/landenex_pausemenu/cb_rightHanded | LandenexCheckBox | myString=cb_righthanded useOnClickMethod=true",
+        "LandenexManager/landenex_pausemenu/language | UIPopupList LanguageSelection",
         "LandenexManager/landenex_levelpassed | Landenex_LevelPassed | topBanner=true",
         "LandenexManager/landenex_levelfailed | Landenex_LevelFailed | topBanner=true",
         "LandenexManager/landenex_worldselect | Landenex_WorldSelect",
@@ -153,6 +155,9 @@ public static class GameHost
             }
         }
         yield return root + "/pickup | CObject BoxCollider MeshRenderer | m_isCollectable=true isTrigger=true position=0,0,20";
+        yield return root + "/water | MeshRenderer MovingWater | position=0,-1,60";
+        yield return root + "/coin | MeshRenderer Coin | position=0,1,10";
+        yield return root + "/sky | MeshRenderer TexScroll | position=0,50,0";
         yield return root + "/portal_in | CPortal BoxCollider MeshRenderer | isStart=true target=@../portal_out isTrigger=true position=20,0,0";
         yield return root + "/portal_out | CPortal BoxCollider MeshRenderer | forcedExitSpeed=30 isTrigger=true position=-20,0,100";
         yield return root + "/flipper | CFlipper BoxCollider MeshRenderer | forcedExitSpeed=25 isTrigger=true position=10,0,40";

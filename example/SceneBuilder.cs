@@ -119,7 +119,8 @@ public static class SceneBuilder
     }
 
     /// <summary>
-    /// Gives every public (or [SerializeField]) reference field that is still null a blank
+    /// Gives every renderer a blank material, as the art would have one, and every public (or
+    /// [SerializeField]) reference field that is still null a blank
     /// placeholder: a child named after the field (made if missing) carrying the field's type; a
     /// component of that type on the object or its parents, or (for a one-per-scene script) anywhere
     /// in the scene, is used instead of a new one; assets are blank. Placeholders are filled in turn.
@@ -128,6 +129,8 @@ public static class SceneBuilder
 
     public static void FillReferences(GameObject root)
     {
+        foreach (Renderer r in Renderers(root))
+            if (r.sharedMaterial == null) r.sharedMaterial = new Material { name = r.name };
         Queue<KeyValuePair<MonoBehaviour, int>> todo = new Queue<KeyValuePair<MonoBehaviour, int>>();
         foreach (MonoBehaviour b in Scripts(root)) todo.Enqueue(new KeyValuePair<MonoBehaviour, int>(b, 0));
         while (todo.Count > 0)
@@ -154,6 +157,14 @@ public static class SceneBuilder
                         foreach (MonoBehaviour b in Scripts(made)) todo.Enqueue(new KeyValuePair<MonoBehaviour, int>(b, item.Value + 1));
                 }
         }
+    }
+
+    static IEnumerable<Renderer> Renderers(GameObject go)
+    {
+        foreach (Component c in AllComponents(go))
+            if (c is Renderer) yield return (Renderer)c;
+        foreach (Transform t in go.transform)
+            foreach (Renderer r in Renderers(t.gameObject)) yield return r;
     }
 
     static IEnumerable<MonoBehaviour> Scripts(GameObject go)

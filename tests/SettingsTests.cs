@@ -1,0 +1,133 @@
+using UnityEngine;
+using Xunit;
+
+public class SettingsTests
+{
+    static Transform Child(Transform t, string name)
+    {
+        foreach (Transform c in t)
+        {
+            if (c.name == name) return c;
+            Transform deeper = Child(c, name);
+            if (deeper != null) return deeper;
+        }
+        return null;
+    }
+
+    [Fact]
+    public void ControlSettingsComeBackOnTheNextStart()
+    {
+        TestGame.Start();
+        TestGame.Run("click landenex_intro play", "frames 3", "click landenex_tiltselect cb_righthanded", "frames 2");
+        ControlHandler.setTilt(false);
+        UISprite stick = ControlHandler.self.joystick.GetComponent<UISprite>();
+        Assert.Equal(0f, stick.leftAnchor.relative);
+        ControlHandler.setLeftie(true);
+        Assert.Equal(1f, stick.leftAnchor.relative);
+        ControlHandler.setLeftie(false);
+
+        TestGame.Boot();
+        Assert.False(ControlHandler.right_enabled);
+        Assert.False(ControlHandler.tilt_enabled);
+    }
+
+    [Fact]
+    public void TiltHidesTheSteeringStickWhileRiding()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        ControlHandler.setTilt(false);
+        Assert.True(ControlHandler.self.joystick.enabled);
+        ControlHandler.setTilt(true);
+        Assert.False(ControlHandler.self.joystick.enabled);
+        Assert.Equal(1, PlayerPrefs.GetInt("tilt_enabled"));
+    }
+
+    [Fact]
+    public void PauseCheckboxesHideTheAIAndShowTheirState()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        TestGame.Run("click ControlHandler global_options", "frames 3");
+        Assert.Equal("landenex_pausemenu", TestGame.Menu);
+        Assert.Equal(0f, Time.timeScale);
+        TestGame.Run("click landenex_pausemenu cb_ai");
+        Assert.False(Child(LevelDetails.getCar(1).transform, "body").GetComponent<Renderer>().enabled);
+        Assert.True(Child(LevelDetails.getCar(0).transform, "body").GetComponent<Renderer>().enabled);
+        Assert.True(TestGame.Get<Landenex_PauseMenu>("landenex_pausemenu").cb_shadows.mesh_on.activeSelf);
+        TestGame.Run("click landenex_pausemenu play", "frames 3");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(LevelManager.playing);
+    }
+
+    [Fact]
+    public void LanguageListAndChoice()
+    {
+        TestGame.Start();
+        Localization.knownLanguages = new[] { "English", "Arabic" };
+        Transform language = Child(GameHost.Menu("landenex_pausemenu").transform, "language");
+        language.GetComponent<LanguageSelection>().Refresh();
+        UIPopupList list = language.GetComponent<UIPopupList>();
+        Assert.Equal(new[] { "English", "Arabic" }, list.items.ToArray());
+        list.value = "Arabic";
+        Assert.Equal("Arabic", Localization.language);
+    }
+
+    [Fact]
+    public void ArabicTitleGoesThroughTheFixer()
+    {
+        TestGame.Start();
+        TextMesh title = GameObject.Find("title_ar").GetComponent<TextMesh>();
+        Assert.Equal("\u0633\u0628\u0627\u0642 \u0662", title.text);
+    }
+
+    [Fact]
+    public void SoundsPlayByClipAndPauseMutesTheEngine()
+    {
+        TestGame.Start();
+        Assert.Contains("AudioSource.Play: clip_Ding", TestGame.Run("click landenex_intro buy"));
+        TestGame.Start();
+        TestGame.Ride(2);
+        Motorcycle_Controller player = LevelDetails.getCar(0);
+        foreach (Suspension s in new[] { player.suspensionFL, player.suspensionFR, player.suspensionRL, player.suspensionRR })
+            Child(s.transform, "sub2").GetComponent<WheelCollider>().rpm = 250;
+        TestGame.Run("frames 5");
+        Assert.Equal(2f, player.source_engine.pitch, 2);
+        Motorcycle_Controller.pause();
+        Assert.Equal(0f, player.source_engine.volume);
+    }
+
+    [Fact]
+    public void DayNightLightningAndSky()
+    {
+        TestGame.Start();
+        TestGame.Ride(3);
+        DayNightManager sky = DayNightManager.self;
+        Material half = new Material(), inverse = new Material();
+        sky.halfList = new[] { half };
+        sky.inverseList = new[] { inverse };
+        sky.demo = true;
+        TestGame.Run("frames 30");
+        Assert.Equal(sky.dayNight * 0.5f, half.GetFloat("_Lighting"), 3);
+        Assert.Equal(1 - sky.dayNight, inverse.GetFloat("_Lighting"), 3);
+        DayNightManager.setTime(0.5f);
+        Assert.False(sky.demo);
+        Assert.Contains("AudioSource.Play: clip_Smashed_2", TestGame.Run("frames 2500"));
+        DayNightManager.setNight();
+        Assert.Same(sky.nightMaterial, sky.skyboxCam.sharedMaterial);
+        DayNightManager.setDay();
+        Assert.Same(sky.dayMaterial, sky.skyboxCam.sharedMaterial);
+    }
+
+    [Fact]
+    public void LevelDecorMoves()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        Material water = GameObject.Find("water").GetComponent<Renderer>().material;
+        Vector3 coin = GameObject.Find("coin").transform.localPosition;
+        TestGame.Run("frames 20");
+        Assert.NotEqual(Vector2.zero, water.GetTextureOffset("_Texture1"));
+        Assert.NotEqual(coin.y, GameObject.Find("coin").transform.localPosition.y);
+    }
+}
