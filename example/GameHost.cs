@@ -20,7 +20,7 @@ public static class GameHost
         "Persistent/fakePlane2 | Motorcycle_Fake Rigidbody MeshRenderer",
         "Persistent/radar_quad | MeshRadar",
         "SolidTime | SolidTime",
-        "Main Camera | Camera Rigidbody CameraFollow2D SetCullRanges | tag=MainCamera",
+        "Main Camera | Camera Rigidbody CameraFollow2D SetCullRanges | tag=MainCamera trackingSwitch=true chaseSwitch=true",
         "UI Camera | Camera LandenexCam | position=0,0,-10",
         "ControlHandler | ControlHandler",
         "ControlHandler/joystick | UIJoystick UISwitchable UISprite | position=-5,-2,0",
@@ -284,6 +284,9 @@ public static class GameHost
                 case "mouse":
                     Input.mousePosition = new Vector3(F(words[1]), F(words[2]), 0);
                     Input.SetMouseButton(0, words.Length < 4 || words[3] != "up");
+                    break;
+                case "ground":
+                    WheelCollider.GroundReportedByHost = words[1] == "on";
                     break;
                 case "trigger":
                     Trigger(words[1], words[2]);

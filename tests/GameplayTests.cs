@@ -119,8 +119,33 @@ public class GameplayTests
         TestGame.Start();
         TestGame.Ride(2);
         Assert.Same(Player.camTargPos.transform, CameraFollow2D.self.camPosTarget);
+        TestGame.Run("mouse 600 500", "frames 5", "mouse 700 500", "frames 5");
+        Assert.Equal(-50f, CameraFollow2D.orbitOffset, 1);
         bool cabin = Player.getCabin();
         TestGame.Run("key V");
         Assert.NotEqual(cabin, Player.getCabin());
+    }
+
+    [Fact]
+    public void StoppingOnTheGroundAtTheGoalCompletesTheLevel()
+    {
+        TestGame.Start("levelMax=3");
+        TestGame.Ride(3);
+        TestGame.Run("ground on");
+        Player.transform.position = GameObject.Find("goal").transform.position + new Vector3(0, 0, 20);
+        for (int i = 0; i < 5; i++)
+        {
+            Player.rigidbody.velocity = Vector3.zero;
+            TestGame.Run("frames 1");
+        }
+        Assert.True(LevelManager.playing);
+        Player.transform.position = GameObject.Find("goal").transform.position + new Vector3(0, 0, 3);
+        for (int i = 0; i < 5 && LevelManager.playing; i++)
+        {
+            Player.rigidbody.velocity = Vector3.zero;
+            TestGame.Run("frames 1");
+        }
+        Assert.False(LevelManager.playing);
+        Assert.Equal(4, PlayerPrefs.GetInt("levelMax"));
     }
 }

@@ -63,8 +63,17 @@ namespace UnityEngine
         public float steerAngle { get; set; }
         public float rpm { get; set; }
 
-        /// <summary>Plain physics: the wheel never touches ground.</summary>
-        public bool GetGroundHit(out WheelHit hit) { hit = new WheelHit(); return false; }
+        /// <summary>The host reports that the wheels stand on the ground (a collision, as triggers are reported).</summary>
+        public static bool GroundReportedByHost;
+
+        /// <summary>Plain physics: the wheel touches ground only while the host reports it, just below the wheel.</summary>
+        public bool GetGroundHit(out WheelHit hit)
+        {
+            hit = new WheelHit();
+            if (!GroundReportedByHost || !enabled || !gameObject.activeInHierarchy) return false;
+            hit = new WheelHit { point = transform.position - transform.up * radius };
+            return true;
+        }
     }
 
     public class Rigidbody : Component
