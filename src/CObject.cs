@@ -61,7 +61,10 @@ public class CObject : MonoBehaviour
         showMesh(transform, inShow);
     }
 
-    static void showMesh(Transform inTransform, bool inShow)
+    /// <summary>
+    /// Shows or hides every renderer of a transform and its children.
+    /// </summary>
+    public static void showMesh(Transform inTransform, bool inShow)
     {
         Renderer r = inTransform.GetComponent<Renderer>();
         if (r != null)

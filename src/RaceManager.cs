@@ -76,17 +76,8 @@ public class RaceManager
         foreach (Motorcycle_Controller car in LevelDetails.self.spawnedCars)
         {
             if (car != null && car.myID != 0)
-                setRenderersEnabled(car.transform, !inHide);
+                CObject.showMesh(car.transform, !inHide);
         }
-    }
-
-    static void setRenderersEnabled(Transform inTransform, bool inEnabled)
-    {
-        Renderer r = inTransform.GetComponent<Renderer>();
-        if (r != null)
-            r.enabled = inEnabled;
-        foreach (Transform t in inTransform)
-            setRenderersEnabled(t, inEnabled);
     }
 
     /// <summary>

@@ -21,6 +21,7 @@ static class TestGame
     /// <summary>Boots the example's scene on new prefs (key=value ints) and runs ten frames.</summary>
     public static void Start(params string[] prefs)
     {
+        if (PrefsFile != null) File.Delete(PrefsFile);
         PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         PlayerPrefs.FilePath = PrefsFile;
         foreach (string p in prefs)

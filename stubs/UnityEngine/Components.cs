@@ -19,7 +19,6 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
     public class TrailRenderer : Renderer { public float time { get; set; } }
     public class ParticleRenderer : Renderer { public Rect[] uvTiles { get; set; } = new Rect[0]; }
 
@@ -60,7 +59,6 @@ namespace UnityEngine
         public WheelFrictionCurve sidewaysFriction { get; set; }
         public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
-        public float steerAngle { get; set; }
         public float rpm { get; set; }
 
         /// <summary>The host reports that the wheels stand on the ground (a collision, as triggers are reported).</summary>
@@ -179,14 +177,12 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float dopplerLevel { get; set; } = 1f;
         public AudioRolloffMode rolloffMode { get; set; }
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
             Debug.Log("AudioSource.Play: " + (clip == null ? "(no clip)" : clip.name));
         }
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public class GUIElement : Behaviour { }
@@ -243,10 +239,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
         public void Simulate(float t) { }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Texture : Object
@@ -258,7 +253,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
         public void Apply() { }
     }
 

@@ -115,8 +115,6 @@ namespace UnityEngine
             }
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-
-        public void StopAllCoroutines() { coroutines.Clear(); }
     }
 
     public sealed class GameObject : Object
