@@ -182,13 +182,13 @@ public static class GameHost
     {
         "weapon_missile | Missile Rigidbody MeshRenderer TrailRenderer BoxCollider",
         "weapon_cannon | Missile Rigidbody MeshRenderer TrailRenderer BoxCollider",
-        "weapon_stopsign | Stopper Rigidbody MeshRenderer BoxCollider",
-        "weapon_oilslick | Stopper Rigidbody MeshRenderer BoxCollider",
+        "weapon_stopsign | Stopper Rigidbody MeshRenderer BoxCollider | _launchedBy=null _currentTarget=null",
+        "weapon_oilslick | Stopper Rigidbody MeshRenderer BoxCollider | _launchedBy=null _currentTarget=null",
         "puff_source | Puff MeshRenderer",
         "puff_spin_wide | Puff MeshRenderer",
-        "car_source | Puff MeshRenderer",
+        "car_source | Puff MeshRenderer Rigidbody",
         "cone_source | FlyingCone MeshRenderer",
-        "sparkle_star | SparkleStar MeshRenderer",
+        "sparkle_star | SparkleStar ParticleSystem",
         "radarsphere | UISprite",
     };
 

@@ -87,10 +87,10 @@ public class GameplayTests
         TestGame.Ride(1);
         TestGame.Run("frames 80", "touch 2 952 235", "frames 2", "touch 2 952 335", "frames 3", "untouch 2", "frames 2");
         Trigger("pickup");
-        TestGame.Run("frames 120");
+        Assert.DoesNotContain("EXCEPTION", TestGame.Run("frames 120"));
         Assert.NotEqual(Motorcycle_Controller.WeaponType.weapon_none, Player.currentWeapon);
         Assert.Equal(CObject.CObjectState.CObjectState_Collected, GameObject.Find("pickup").GetComponent<CObject>().m_state);
-        TestGame.Run("touch 2 952 235", "frames 2", "touch 2 952 335", "frames 3");
+        Assert.DoesNotContain("EXCEPTION", TestGame.Run("touch 2 952 235", "frames 2", "touch 2 952 335", "frames 200"));
         Assert.Equal(Motorcycle_Controller.WeaponType.weapon_none, Player.currentWeapon);
     }
 

@@ -66,9 +66,9 @@ public class RideTests
         Drive(0, 6);
         Assert.Contains("playing level 2", TestGame.Run("frames 2", "show"));
         Assert.Equal(1, RaceManager.getPositionForCompetitor(0));
-        TestGame.Run("frames 160");
+        Assert.DoesNotContain("EXCEPTION", TestGame.Run("frames 160"));
         Assert.Equal("landenex_levelpassed", TestGame.Menu);
-        TestGame.Run("frames 400");
+        Assert.DoesNotContain("EXCEPTION", TestGame.Run("frames 400"));
         Assert.Equal(1, PlayerPrefs.GetInt("num_levels_completed"));
     }
 
