@@ -69,7 +69,4 @@ public static class Unibiller
     {
         owned.Add(id);
     }
-
-    /// <summary>For tests only: forget every test purchase.</summary>
-    public static void ClearTestPurchases() { owned.Clear(); }
 }
