@@ -211,6 +211,9 @@ public class ControlHandler : MonoBehaviour
                 self.btnRotRight.gameObject.SetActive(!isDriv && true);
                 self.btnOtherBrake.gameObject.SetActive(false);
                 self.btnOtherOver.gameObject.SetActive(false);
+                // The sticks hideControls switched off; the steering stick stays off under tilt.
+                subSet(self.joystick, !tilt_enabled);
+                subSet(self.throttleStick, true);
             }
             else
             {

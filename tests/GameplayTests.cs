@@ -8,19 +8,19 @@ public class GameplayTests
     static string Trigger(string b) { return TestGame.Run("trigger " + Player.name + " " + b); }
 
     [Fact]
-    public void SticksSteerOnceTheTutorialHandsThemOver()
+    public void SticksDriveAndSteer()
     {
         TestGame.Start("tilt_enabled=0");
-        TestGame.Ride(1);
-        TestGame.Run("frames 80", "touch 2 952 235", "frames 2", "touch 2 952 335", "frames 3");
+        TestGame.Ride(2);
+        TestGame.Run("touch 2 952 235", "frames 2", "touch 2 952 335", "frames 3");
         Assert.True(ControlHandler.throttleAmount > 0.9f);
         Assert.True(ControlHandler.throttleDown);
-        Assert.Contains("hint: Pull back to take off.", TestGame.Run("frames 150", "show"));
         TestGame.Run("touch 1 328 235", "frames 2", "touch 1 250 235", "frames 3");
         Assert.True(ControlHandler.leftDown);
         Assert.True(ControlHandler.horzAmount > 0.7f);
-        TestGame.Run("touch 1 328 335", "frames 3");
+        TestGame.Run("touch 1 328 335", "frames 20");
         Assert.True(ControlHandler.upDown);
+        Assert.True(Player.suspensionRL.getMotorTorque() > 100);
     }
 
     [Fact]
