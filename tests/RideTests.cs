@@ -44,6 +44,9 @@ public class RideTests
         TestGame.Run("release LeftArrow", "hold RightArrow", "frames 5");
         Assert.True(player.suspensionFL.getSteerAngle() > 0);
         Assert.Equal(0f, player.suspensionRL.getSteerAngle());
+        TestGame.Run("release RightArrow", "hold Space", "frames 3");
+        Assert.True(ControlHandler.specialBrake);
+        Assert.True(player.handbrakeDown);
     }
 
     [Fact]
