@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class StaticBits
 {
-    public static string bundleID = "com.landenex.stuntrace";
-    public static string moreGamesURL = "https://play.google.com/store/apps/developer?id=Landenex";
+    public static string bundleID = "com.example.stuntrace";
+    public static string moreGamesURL = "https://play.google.com/store/apps/developer?id=Example+Studio";
 
     public static void RateMe()
     {
