@@ -56,6 +56,10 @@ public class ResultScreenTests
         Assert.Equal("landenex_intro", TestGame.Menu);
         TestGame.Ride(5);
         LevelManager.LevelComplete();
+        TestGame.Run("frames 3", "click landenex_levelpassed nextlevel", "frames 3");
+        Assert.Equal("landenex_intro", TestGame.Menu);
+        TestGame.Ride(5);
+        LevelManager.LevelComplete();
         TestGame.Run("frames 3", "click landenex_levelpassed shop", "frames 3");
         Assert.Equal("landenex_shop", TestGame.Menu);
     }
