@@ -93,7 +93,7 @@ public class AdTests : IDisposable
         TestGame.Start();
         TestGame.Run("frames 30", "click landenex_intro options", "frames 3", "click landenex_tiltselect touch", "frames 30");
         Assert.True(IAS_Manager.Instance.Main_IASReady);
-        UITexture banner = GameHost.Menu("landenex_intro").transform.GetChild(0).GetComponent<UITexture>();
+        UITexture banner = TestGame.Child(GameHost.Menu("landenex_intro").transform, "adholder").GetComponent<UITexture>();
         Assert.Equal(512, banner.mainTexture.width);
 
         string clicked = TestGame.Run("click landenex_intro advert");
@@ -115,7 +115,7 @@ public class AdTests : IDisposable
         string log = TestGame.Run("frames 30");
         Assert.DoesNotContain("EXCEPTION", log);
         Assert.False(IAS_Manager.Instance.Main_IASReady);
-        Assert.Null(GameHost.Menu("landenex_intro").transform.GetChild(0).GetComponent<UITexture>().mainTexture);
+        Assert.Null(TestGame.Child(GameHost.Menu("landenex_intro").transform, "adholder").GetComponent<UITexture>().mainTexture);
     }
 
     [Fact]

@@ -3,16 +3,6 @@ using Xunit;
 
 public class SettingsTests
 {
-    static Transform Child(Transform t, string name)
-    {
-        foreach (Transform c in t)
-        {
-            if (c.name == name) return c;
-            Transform deeper = Child(c, name);
-            if (deeper != null) return deeper;
-        }
-        return null;
-    }
 
     [Fact]
     public void ControlSettingsComeBackOnTheNextStart()
@@ -52,8 +42,8 @@ public class SettingsTests
         Assert.Equal("landenex_pausemenu", TestGame.Menu);
         Assert.Equal(0f, Time.timeScale);
         TestGame.Run("click landenex_pausemenu cb_ai");
-        Assert.False(Child(LevelDetails.getCar(1).transform, "body").GetComponent<Renderer>().enabled);
-        Assert.True(Child(LevelDetails.getCar(0).transform, "body").GetComponent<Renderer>().enabled);
+        Assert.False(TestGame.Child(LevelDetails.getCar(1).transform, "body").GetComponent<Renderer>().enabled);
+        Assert.True(TestGame.Child(LevelDetails.getCar(0).transform, "body").GetComponent<Renderer>().enabled);
         Assert.True(TestGame.Get<Landenex_PauseMenu>("landenex_pausemenu").cb_shadows.mesh_on.activeSelf);
         TestGame.Run("click landenex_pausemenu play", "frames 3");
         Assert.Equal(1f, Time.timeScale);
@@ -65,7 +55,7 @@ public class SettingsTests
     {
         TestGame.Start();
         Localization.knownLanguages = new[] { "English", "Arabic" };
-        Transform language = Child(GameHost.Menu("landenex_pausemenu").transform, "language");
+        Transform language = TestGame.Child(GameHost.Menu("landenex_pausemenu").transform, "language");
         language.GetComponent<LanguageSelection>().Refresh();
         UIPopupList list = language.GetComponent<UIPopupList>();
         Assert.Equal(new[] { "English", "Arabic" }, list.items.ToArray());
@@ -90,7 +80,7 @@ public class SettingsTests
         TestGame.Ride(2);
         Motorcycle_Controller player = LevelDetails.getCar(0);
         foreach (Suspension s in new[] { player.suspensionFL, player.suspensionFR, player.suspensionRL, player.suspensionRR })
-            Child(s.transform, "sub2").GetComponent<WheelCollider>().rpm = 250;
+            TestGame.Child(s.transform, "sub2").GetComponent<WheelCollider>().rpm = 250;
         TestGame.Run("frames 5");
         Assert.Equal(2f, player.source_engine.pitch, 2);
         Motorcycle_Controller.pause();

@@ -87,6 +87,18 @@ static class TestGame
         GameHost.Frames(90);
     }
 
+    /// <summary>The first object of that name under t, at any depth.</summary>
+    public static Transform Child(Transform t, string name)
+    {
+        foreach (Transform c in t)
+        {
+            if (c.name == name) return c;
+            Transform deeper = Child(c, name);
+            if (deeper != null) return deeper;
+        }
+        return null;
+    }
+
     public static string Menu { get { return LandenexManager.self.getCurrentMenuName(); } }
 
     public static T Get<T>(string menu) where T : Component
