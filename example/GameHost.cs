@@ -159,7 +159,7 @@ public static class GameHost
         yield return root + "/coin | MeshRenderer Coin | position=0,1,10";
         yield return root + "/sky | MeshRenderer TexScroll | position=0,50,0";
         yield return root + "/portal_in | CPortal BoxCollider MeshRenderer | isStart=true target=@../portal_out isTrigger=true position=20,0,0";
-        yield return root + "/portal_out | CPortal BoxCollider MeshRenderer | forcedExitSpeed=30 isTrigger=true position=-20,0,100";
+        yield return root + "/portal_out | CPortal BoxCollider MeshRenderer | forcedExitSpeed=30 isTrigger=true position=-20,0,60";
         yield return root + "/flipper | CFlipper BoxCollider MeshRenderer | forcedExitSpeed=25 isTrigger=true position=10,0,40";
         yield return root + "/doom | CDoomMachine Rigidbody BoxCollider MeshRenderer | position=-10,0,40";
         string[] volumes = { "FlyTriggerForward 1500", "FlyTriggerLeft fly_left", "FlyTriggerRight fly_right", "MinVeloTrigger 20",
@@ -299,6 +299,7 @@ public static class GameHost
                         Console.WriteLine("pref " + p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture));
                     break;
                 case "quit":
+                    PlayerPrefs.Save(); // Unity writes the prefs when the player quits
                     return false;
                 default:
                     Console.WriteLine("unknown command: " + words[0]);
@@ -411,7 +412,8 @@ public static class GameHost
             foreach (Motorcycle_Controller car in LevelDetails.self.spawnedCars)
                 if (car != null)
                     sb.AppendLine("  car " + car.myID + ": " + car.name + (car.myID == 0 ? " (player)" : " (AI)")
-                        + " lap " + car.currentLap + " position " + RaceManager.getPositionForCompetitor(car.myID));
+                        + " lap " + car.currentLap + " position " + RaceManager.getPositionForCompetitor(car.myID)
+                        + " engine pitch " + car.source_engine.pitch.ToString("0.00", CultureInfo.InvariantCulture));
         }
         if (Instructor.isFlashing && Instructor.self != null) sb.AppendLine("hint: " + Instructor.self.instructorText.text);
         if (Persistent.toastTimer > 0 && Persistent.toastText != "") sb.AppendLine("toast: " + Persistent.toastText);

@@ -12,6 +12,7 @@ public static class Program
             if (!GameHost.Command(line))
                 break;
         }
+        GameHost.Command("quit"); // the end of the input quits too
         return 0;
     }
 }

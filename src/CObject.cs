@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the level objects (portals, flippers, machines, pickups). Each registers itself with
-/// LevelDetails on Start, which activates, ticks and resets it. A collectable one gives the first
-/// car that touches it a random weapon, and stays collected until the level resets it.
+/// LevelDetails on Start, which activates, ticks and resets it: a collectable one in the level's
+/// list, a gadget in the persistent list, which is ticked whatever the object. A collectable one
+/// gives the first car that touches it a random weapon, and stays collected until the level resets it.
 /// </summary>
 public class CObject : MonoBehaviour
 {
@@ -27,7 +28,10 @@ public class CObject : MonoBehaviour
     public virtual void Start()
     {
         _startPos = transform.position;
-        LevelDetails.RegisterObject(this);
+        if (m_isCollectable)
+            LevelDetails.RegisterObject(this);
+        else
+            LevelDetails.RegisterPersistentObject(this);
     }
 
     public virtual void Tick()

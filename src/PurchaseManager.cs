@@ -92,12 +92,14 @@ public class PurchaseManager
     }
 
     /// <summary>
-    /// Forgets the connection, so the next doAutoStart connects again.
+    /// Drops the connection and starts the biller again, so the store's next visit finds it ready.
     /// </summary>
     public static void resetConnection()
     {
         attemptCancel();
         _billerInitialised = false;
         _billerNoError = false;
+        listen();
+        Unibiller.Initialise();
     }
 }

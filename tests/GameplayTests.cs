@@ -100,7 +100,7 @@ public class GameplayTests
         TestGame.Start();
         TestGame.Ride(2);
         Trigger("portal_in");
-        Assert.Equal(new Vector3(-20, 0, 100), Player.transform.position);
+        Assert.Equal(new Vector3(-20, 0, 60), Player.transform.position);
         Trigger("40");
         Assert.Equal(40f, Player.rigidbody.velocity.magnitude, 1);
         Player.rigidbody.velocity = new Vector3(0, 0, 5);
@@ -111,6 +111,18 @@ public class GameplayTests
         Assert.Equal(new Vector3(0, 0, -15), Player.rigidbody.velocity);
         Trigger("flipper");
         Assert.Equal(25f, Player.rigidbody.velocity.magnitude, 1);
+    }
+
+    [Fact]
+    public void APortalMovesTheBikeAgainAfterItsResetTime()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        Trigger("portal_in");
+        Player.transform.position = Vector3.zero;
+        TestGame.Run("frames 70");
+        Trigger("portal_in");
+        Assert.Equal(new Vector3(-20, 0, 60), Player.transform.position);
     }
 
     [Fact]

@@ -28,6 +28,15 @@ public class PurchaseTests
     }
 
     [Fact]
+    public void StoreConnectsAgainAfterLeavingWhileConnecting()
+    {
+        TestGame.Start();
+        Landenex_Purchase store = TestGame.Get<Landenex_Purchase>("landenex_purchase");
+        TestGame.Run("click landenex_intro buy", "frames 3", "click landenex_purchase back_loading", "frames 3", "click landenex_intro buy", "frames 3");
+        Assert.True(store.sub_avail.activeSelf);
+    }
+
+    [Fact]
     public void StoreFromVehicleSelectReturnsThere()
     {
         TestGame.Start();

@@ -46,6 +46,22 @@ public class ResultScreenTests
     }
 
     [Fact]
+    public void ProgressSurvivesAQuit()
+    {
+        TestGame.Start("levelMax=3");
+        TestGame.Ride(3);
+        LevelManager.LevelComplete();
+        TestGame.Run("frames 200", "quit");
+        TestGame.Boot();
+        Assert.Equal(1, PlayerPrefs.GetInt("completed_3"));
+        TestGame.Ride(3);
+        LevelManager.LevelComplete();
+        TestGame.Run("frames 200", "click landenex_levelpassed nextlevel", "frames 3", "key Escape", "frames 2", "click landenex_backscreen yes");
+        TestGame.Boot();
+        Assert.Equal(2, PlayerPrefs.GetInt("num_levels_completed"));
+    }
+
+    [Fact]
     public void PassingLevelFiveUnlocksSandboxOnce()
     {
         TestGame.Start("levelMax=5");

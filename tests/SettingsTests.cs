@@ -79,10 +79,11 @@ public class SettingsTests
         TestGame.Start();
         TestGame.Ride(2);
         Motorcycle_Controller player = LevelDetails.getCar(0);
-        foreach (Suspension s in new[] { player.suspensionFL, player.suspensionFR, player.suspensionRL, player.suspensionRR })
-            TestGame.Child(s.transform, "sub2").GetComponent<WheelCollider>().rpm = 250;
-        TestGame.Run("frames 5");
-        Assert.Equal(2f, player.source_engine.pitch, 2);
+        TestGame.Run("ground on", "trigger " + player.name + " 40", "frames 2");
+        Assert.True(player.source_engine.pitch > 1.5f);
+        player.rigidbody.velocity = Vector3.zero;
+        TestGame.Run("frames 2");
+        Assert.Equal(1f, player.source_engine.pitch);
         Motorcycle_Controller.pause();
         Assert.Equal(0f, player.source_engine.volume);
     }

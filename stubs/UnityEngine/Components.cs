@@ -59,7 +59,19 @@ namespace UnityEngine
         public WheelFrictionCurve sidewaysFriction { get; set; }
         public float motorTorque { get; set; }
         public float brakeTorque { get; set; }
-        public float rpm { get; set; }
+
+        /// <summary>The wheel rolls with its body while it touches the ground: the body's speed along the wheel over its circumference, a minute.</summary>
+        public float rpm
+        {
+            get
+            {
+                WheelHit hit;
+                Transform body = transform;
+                while (body != null && body.GetComponent<Rigidbody>() == null) body = body.parent;
+                if (body == null || !GetGroundHit(out hit)) return 0f;
+                return Vector3.Dot(body.GetComponent<Rigidbody>().velocity, transform.forward) / (2f * (float)Math.PI * radius) * 60f;
+            }
+        }
 
         /// <summary>The host reports that the wheels stand on the ground (a collision, as triggers are reported).</summary>
         public static bool GroundReportedByHost;

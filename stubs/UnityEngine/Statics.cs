@@ -183,9 +183,11 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
+        /// <summary>Logged; the prefs are written, as Unity writes them on quit, and the host's loop ends.</summary>
         public static void Quit()
         {
             Debug.Log("Application.Quit");
+            PlayerPrefs.Save();
             EngineHost.QuitRequested = true;
         }
 
