@@ -20,7 +20,7 @@ public static class GameHost
         "Persistent/fakePlane2 | Motorcycle_Fake Rigidbody MeshRenderer",
         "Persistent/radar_quad | MeshRadar",
         "SolidTime | SolidTime",
-        "Main Camera | Camera Rigidbody CameraFollow2D SetCullRanges | tag=MainCamera trackingSwitch=true chaseSwitch=true",
+        "Main Camera | Camera Rigidbody CameraFollow2D SetCullRanges | tag=MainCamera trackingSwitch=true chaseSwitch=true m_lerpFactor=0.1",
         "UI Camera | Camera LandenexCam | position=0,0,-10",
         "ControlHandler | ControlHandler",
         "ControlHandler/joystick | UIJoystick UISwitchable UISprite | position=-5,-2,0",
@@ -63,13 +63,22 @@ public static class GameHost
         "LandenexManager/landenex_tiltselect | Landenex_TiltSelect",
         "LandenexManager/landenex_tiltselect/cb_rightHanded | LandenexCheckBox | myString=cb_righthanded useOnClickMethod=true",
         "LandenexManager/landenex_vselect | Landenex_VSelect",
-        "LandenexManager/landenex_vselect/txt_static_LOCKED | LandenexSubText | text=LOCKED",
-        "LandenexManager/landenex_vselect/txt_static_YOUNEED | LandenexSubText | text=you_SP_need",
+        "LandenexManager/landenex_vselect/btn_play | LandenexButton | myString=play useOnClickMethod=true",
+        "LandenexManager/landenex_vselect/btn_buy | LandenexButton | myString=buy useOnClickMethod=true",
+        "LandenexManager/landenex_vselect/sub_unavailable",
+        "LandenexManager/landenex_vselect/sub_unavailable/txt_unavailable | LandenexSubText",
+        "LandenexManager/landenex_vselect/sub_unavailable/txt_static_LOCKED | LandenexSubText | text=LOCKED",
+        "LandenexManager/landenex_vselect/sub_unavailable/txt_static_YOUNEED | LandenexSubText | text=you_SP_need",
+        "LandenexManager/landenex_vselect | | txt_unavailable=@sub_unavailable/txt_unavailable txt_static_LOCKED=@sub_unavailable/txt_static_LOCKED txt_static_YOUNEED=@sub_unavailable/txt_static_YOUNEED",
         "LandenexManager/landenex_brief | Landenex_Brief BriefReader | briefs=Race_SP_the_SP_AI_SP_to_SP_the_SP_finish!",
         "LandenexManager/landenex_loading | Landenex_LoadingScreen",
         "LandenexManager/landenex_messagebox | Landenex_MessageBox",
+        "LandenexManager/landenex_messagebox/btn_yes | LandenexButton | myString=yes useOnClickMethod=true",
+        "LandenexManager/landenex_messagebox/btn_no | LandenexButton | myString=no useOnClickMethod=true",
+        "LandenexManager/landenex_messagebox/btn_ok | LandenexButton | myString=ok useOnClickMethod=true",
         "LandenexManager/landenex_shop | Landenex_Shop",
         "LandenexManager/landenex_infomenu | Landenex_InfoMenu",
+        "LandenexManager/landenex_infomenu/btn_buy | LandenexButton | useOnClickMethod=true",
         "LandenexManager/landenex_purchase | Landenex_Purchase",
         "LandenexManager/landenex_purchase/sub_connecting | LandenexSubText | text=Connecting...",
         "LandenexManager/landenex_purchase/sub_avail | LandenexSubText | text=Unlock_SP_all_SP_vehicles_SP_and_SP_levels",
@@ -82,6 +91,9 @@ public static class GameHost
         "LandenexManager/landenex_purchase/btn_unlock_all_vehicles | LandenexButton | myString=flyplane_unlock_all_vehicles useOnClickMethod=true",
         "LandenexManager/landenex_purchase/btn_unlock_all_vehicles_disabled | LandenexButton | myString=flyplane_unlock_all_vehicles useOnClickMethod=true",
         "LandenexManager/landenex_pausemenu | Landenex_PauseMenu",
+        "LandenexManager/landenex_pausemenu/button_back | LandenexButton | myString=exit useOnClickMethod=true",
+        "LandenexManager/landenex_pausemenu/button_retry | LandenexButton | myString=retry useOnClickMethod=true",
+        "LandenexManager/landenex_pausemenu/button_forward | LandenexButton | myString=play useOnClickMethod=true",
         "LandenexManager/landenex_pausemenu/cb_tiltControls | LandenexCheckBox | myString=cb_controls useOnClickMethod=true",
         "LandenexManager/landenex_pausemenu/cb_shadows | LandenexCheckBox | myString=cb_ai useOnClickMethod=true",
         "LandenexManager/landenex_pausemenu/cb_drawDistance | LandenexCheckBox | myString=cb_draw_distance useOnClickMethod=true",
@@ -122,7 +134,8 @@ public static class GameHost
 
     // A level: start points, a lap of waypoints in three lanes, a pickup, the gadgets and tagged
     // trigger volumes (named by the number they carry) and the per-level flags. Odd levels are
-    // goal levels with three rings; level 1 is the tutorial, level 3 has lightning.
+    // goal levels with three rings; level 1 is the tutorial, level 2 has a patch of grass, level 3
+    // has lightning and a day/night cycle over its water, coin and sky.
     static IEnumerable<string> LevelRows(int n)
     {
         string root = "lev_" + n;
@@ -158,6 +171,11 @@ public static class GameHost
         yield return root + "/water | MeshRenderer MovingWater | position=0,-1,60";
         yield return root + "/coin | MeshRenderer Coin | position=0,1,10";
         yield return root + "/sky | MeshRenderer TexScroll | position=0,50,0";
+        if (n == 2)
+            yield return root + "/grass | FastGrass ParticleEmitter ParticleRenderer | packedGrassCount=3 m_UseLocalPosition=true"
+                + " xPositions=-1,0,1 yPositions=0,0,0 zPositions=8,9,8 position=0,0,10";
+        if (n == 3)
+            yield return root + " | | demo=true halfList=@water fullList=@coin inverseList=@sky";
         yield return root + "/portal_in | CPortal BoxCollider MeshRenderer | isStart=true target=@../portal_out isTrigger=true position=20,0,0";
         yield return root + "/portal_out | CPortal BoxCollider MeshRenderer | forcedExitSpeed=30 isTrigger=true position=-20,0,60";
         yield return root + "/flipper | CFlipper BoxCollider MeshRenderer | forcedExitSpeed=25 isTrigger=true position=10,0,40";
@@ -170,7 +188,7 @@ public static class GameHost
 
     static IEnumerable<string> VehicleRows(string name)
     {
-        yield return name + " | Rigidbody Motorcycle_Controller AudioSource";
+        yield return name + " | Rigidbody Motorcycle_Controller AudioSource | m_AIEnabled=true";
         foreach (string s in new[] { "suspensionFL", "suspensionFR", "suspensionRL", "suspensionRR" })
             yield return name + "/" + s + " | Suspension";
         foreach (string t in new[] { "camTargPos", "camTargPosDash", "camTargPosTunnel", "camTargPosUpsideDown" })
@@ -181,9 +199,9 @@ public static class GameHost
     static readonly string[] PooledPrefabs =
     {
         "weapon_missile | Missile Rigidbody MeshRenderer TrailRenderer BoxCollider",
-        "weapon_cannon | Missile Rigidbody MeshRenderer TrailRenderer BoxCollider",
+        "weapon_cannon | Missile Rigidbody MeshRenderer TrailRenderer BoxCollider | isCannon=true",
         "weapon_stopsign | Stopper Rigidbody MeshRenderer BoxCollider | _launchedBy=null _currentTarget=null",
-        "weapon_oilslick | Stopper Rigidbody MeshRenderer BoxCollider | _launchedBy=null _currentTarget=null",
+        "weapon_oilslick | Stopper Rigidbody MeshRenderer BoxCollider | _launchedBy=null _currentTarget=null isOilSlick=true",
         "puff_source | Puff MeshRenderer",
         "puff_spin_wide | Puff MeshRenderer",
         "car_source | Puff MeshRenderer Rigidbody",
@@ -199,6 +217,7 @@ public static class GameHost
     {
         PlayerPrefs.FilePath = PrefsFile;
         Application.platform = RuntimePlatform.Android;
+        Localization.knownLanguages = new[] { "English", "Arabic" }; // the game's language files
         RegisterAssets();
         EngineHost.LevelLoader = LoadScene;
         LoadScene(1);
@@ -291,6 +310,9 @@ public static class GameHost
                 case "trigger":
                     Trigger(words[1], words[2]);
                     break;
+                case "pick":
+                    Pick(words[1], words[2]);
+                    break;
                 case "show":
                     Console.Write(Show());
                     break;
@@ -381,6 +403,16 @@ public static class GameHost
         if (b != null) yield return b;
         foreach (Transform c in t)
             foreach (LandenexButton d in Buttons(c)) yield return d;
+    }
+
+    /// <summary>The player picks an item of a shown popup list, which sets the list's value as NGUI's does.</summary>
+    static void Pick(string list, string item)
+    {
+        GameObject go = GameObject.Find(list);
+        UIPopupList popup = go != null ? go.GetComponent<UIPopupList>() : null;
+        if (popup == null) Console.WriteLine("pick: no popup list " + list + " is shown");
+        else if (!popup.items.Contains(item)) Console.WriteLine("pick: " + list + " has no item " + item);
+        else popup.value = item;
     }
 
     /// <summary>A's collider enters B's trigger: both sides and their rigidbodies' scripts hear it.</summary>

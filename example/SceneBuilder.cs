@@ -1,7 +1,8 @@
 // Builds objects from a short table, the way a saved scene or prefab would come out of Unity.
 // A row is "path | components | field=value ...": path names the object (a/b is b under a),
 // components are script or engine type names, and each field=value sets a public field.
-// A value "@x,@y" is an array of the objects at those paths under the row's object ("@../x" a sibling).
+// A value "@x,@y" is an array of the objects at those paths under the row's object ("@../x" a sibling);
+// for a Material it is the material of the renderer there.
 // Then every serialized reference still null gets a blank placeholder (FillReferences).
 using System;
 using System.Collections;
@@ -110,6 +111,12 @@ public static class SceneBuilder
             foreach (string name in value.Substring(1).Split('/'))
                 t = name == ".." ? t.parent : t.Cast<Transform>().First(c => c.name == name);
             if (type == typeof(GameObject)) return t.gameObject;
+            if (type == typeof(Material))
+            {
+                Renderer r = t.GetComponent<Renderer>();
+                if (r.sharedMaterial == null) r.sharedMaterial = new Material { name = t.name };
+                return r.sharedMaterial;
+            }
             return typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(t.gameObject, null);
         }
         if (type == typeof(string)) return value;

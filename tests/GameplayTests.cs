@@ -95,6 +95,26 @@ public class GameplayTests
     }
 
     [Fact]
+    public void TheCannonFliesStraightAndTheOilSlickMakesACarSkid()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        Player.setWeapon(Motorcycle_Controller.WeaponType.weapon_cannon, true);
+        TestGame.Run("touch 2 952 235", "frames 2", "touch 2 952 335", "frames 3", "untouch 2");
+        Missile shot = (Missile)Object.FindObjectsOfType(typeof(Missile))[0];
+        Assert.Equal(74f, shot.rigidbody.velocity.magnitude, 1);
+
+        Player.setWeapon(Motorcycle_Controller.WeaponType.weapon_oilslick, true);
+        TestGame.Run("touch 2 952 235", "frames 2", "touch 2 952 335", "frames 30", "untouch 2");
+        Stopper slick = (Stopper)Object.FindObjectsOfType(typeof(Stopper))[0];
+        Motorcycle_Controller car = LevelDetails.getCar(1);
+        car.rigidbody.velocity = new Vector3(0, 0, 10);
+        EngineHost.SendMessage(slick.gameObject, "OnTriggerEnter", TestGame.Child(car.transform, "body").GetComponent<Collider>());
+        Assert.Equal(Time.time + 2.222f, car.weaponSkidTime, 2);
+        Assert.Equal(10f, car.rigidbody.velocity.magnitude, 1);
+    }
+
+    [Fact]
     public void GadgetsMoveTheBike()
     {
         TestGame.Start();
@@ -136,6 +156,10 @@ public class GameplayTests
         bool cabin = Player.getCabin();
         TestGame.Run("key V");
         Assert.NotEqual(cabin, Player.getCabin());
+        TestGame.Run("key V");
+        Trigger("gravity");
+        TestGame.Run("frames 90");
+        Assert.Equal(180f, CameraFollow2D.self.transform.eulerAngles.z, 0);
     }
 
     [Fact]

@@ -91,10 +91,15 @@ public class MenuTests
         TestGame.Start();
         string first = TestGame.Run("click landenex_intro level_1", "frames 5", "show");
         Assert.Contains("txt_name: ([DFC960]1[-]/[DFC960]9[-]) Convertible", first);
+        Assert.DoesNotContain("LOCKED", first);
+        Assert.DoesNotContain("you need", first);
         Assert.True(Active("landenex_vselect", "btn_play"));
         string pc1 = TestGame.Run("click landenex_vselect next", "frames 3", "show");
         Assert.Contains("x[-]30", pc1);
         Assert.True(Active("landenex_vselect", "btn_buy"));
+        Assert.Contains("play is not shown", TestGame.Run("click landenex_vselect play", "frames 3"));
+        Assert.Equal("landenex_vselect", TestGame.Menu);
+        Assert.Equal(1, AirportManager.selectedAirplaneId);
         string locked = TestGame.Run("click landenex_vselect next", "click landenex_vselect next", "frames 3", "show");
         Assert.Contains("txt_static_LOCKED: LOCKED", locked);
         Assert.Contains("([DFC960]9[-]/[DFC960]9[-]) KML", TestGame.Run("click landenex_vselect prev", "click landenex_vselect prev", "click landenex_vselect prev", "click landenex_vselect prev", "frames 3", "show"));

@@ -10,7 +10,7 @@ public class ResultScreenTests
         TestGame.Run("click landenex_intro global_options", "frames 3");
         Assert.Equal("landenex_pausemenu", TestGame.Menu);
         Landenex_PauseMenu pause = TestGame.Get<Landenex_PauseMenu>("landenex_pausemenu");
-        Assert.False(pause.button_retry.activeSelf);
+        Assert.Contains("retry is not shown", TestGame.Run("click landenex_pausemenu retry"));
 
         TestGame.Run("click landenex_pausemenu cb_ai", "click landenex_pausemenu cb_draw_distance", "click landenex_pausemenu cb_controls", "click landenex_pausemenu cb_righthanded");
         Assert.True(RaceManager.isAIHidden);

@@ -50,6 +50,21 @@ public class RideTests
     }
 
     [Fact]
+    public void AICarsDriveAndFireWhatTheyPickUp()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        TestGame.Run("frames 30");
+        Assert.True(Car(1).suspensionRL.getMotorTorque() > 100);
+        Assert.Equal(0f, Car(0).suspensionRL.getMotorTorque());
+        GameHost.Trigger(Car(1).name, "pickup");
+        TestGame.Run("frames 120");
+        Assert.NotEqual(Motorcycle_Controller.WeaponType.weapon_none, Car(1).currentWeapon);
+        Assert.DoesNotContain("EXCEPTION", TestGame.Run("frames 400"));
+        Assert.Equal(Motorcycle_Controller.WeaponType.weapon_none, Car(1).currentWeapon);
+    }
+
+    [Fact]
     public void RestartAndExitLeaveOneSetOfVehicles()
     {
         TestGame.Start();
@@ -85,8 +100,9 @@ public class RideTests
         Drive(3, 6);
         TestGame.Run("frames 10");
         Drive(0, 6);
-        TestGame.Run("frames 200");
+        TestGame.Run("frames 2");
         Assert.True(RaceManager.getPositionForCompetitor(0) >= 3);
+        TestGame.Run("frames 200");
         Assert.Equal("landenex_levelfailed", TestGame.Menu);
     }
 }

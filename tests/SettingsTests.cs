@@ -54,12 +54,10 @@ public class SettingsTests
     public void LanguageListAndChoice()
     {
         TestGame.Start();
-        Localization.knownLanguages = new[] { "English", "Arabic" };
-        Transform language = TestGame.Child(GameHost.Menu("landenex_pausemenu").transform, "language");
-        language.GetComponent<LanguageSelection>().Refresh();
-        UIPopupList list = language.GetComponent<UIPopupList>();
+        TestGame.Run("click landenex_intro global_options", "frames 3");
+        UIPopupList list = TestGame.Child(GameHost.Menu("landenex_pausemenu").transform, "language").GetComponent<UIPopupList>();
         Assert.Equal(new[] { "English", "Arabic" }, list.items.ToArray());
-        list.value = "Arabic";
+        TestGame.Run("pick language Arabic");
         Assert.Equal("Arabic", Localization.language);
     }
 
@@ -94,13 +92,10 @@ public class SettingsTests
         TestGame.Start();
         TestGame.Ride(3);
         DayNightManager sky = DayNightManager.self;
-        Material half = new Material(), inverse = new Material();
-        sky.halfList = new[] { half };
-        sky.inverseList = new[] { inverse };
-        sky.demo = true;
         TestGame.Run("frames 30");
-        Assert.Equal(sky.dayNight * 0.5f, half.GetFloat("_Lighting"), 3);
-        Assert.Equal(1 - sky.dayNight, inverse.GetFloat("_Lighting"), 3);
+        Assert.Equal(sky.dayNight * 0.5f, GameObject.Find("water").GetComponent<Renderer>().material.GetFloat("_Lighting"), 3);
+        Assert.Equal(sky.dayNight, GameObject.Find("coin").GetComponent<Renderer>().material.GetFloat("_Lighting"), 3);
+        Assert.Equal(1 - sky.dayNight, GameObject.Find("sky").GetComponent<Renderer>().material.GetFloat("_Lighting"), 3);
         DayNightManager.setTime(0.5f);
         Assert.False(sky.demo);
         Assert.Contains("AudioSource.Play: clip_Smashed_2", TestGame.Run("frames 2500"));
@@ -120,5 +115,7 @@ public class SettingsTests
         TestGame.Run("frames 20");
         Assert.NotEqual(Vector2.zero, water.GetTextureOffset("_Texture1"));
         Assert.NotEqual(coin.y, GameObject.Find("coin").transform.localPosition.y);
+        Particle[] blades = GameObject.Find("grass").GetComponent<ParticleEmitter>().particles;
+        Assert.Equal(new Vector2(1, 18), new Vector2(blades[2].position.x, blades[2].position.z));
     }
 }

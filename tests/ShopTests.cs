@@ -16,7 +16,8 @@ public class ShopTests
 
         bool yes = false, no = false;
         LandenexManager.self.messageBoxYesNo("Q", "?", () => no = true, () => yes = true);
-        TestGame.Run("frames 3", "click landenex_messagebox yes");
+        Assert.Contains("ok is not shown", TestGame.Run("frames 3", "click landenex_messagebox ok"));
+        TestGame.Run("click landenex_messagebox yes");
         Assert.True(yes);
         Assert.False(no);
     }
@@ -44,6 +45,8 @@ public class ShopTests
         for (int i = 0; i < 40; i++) prefs[i] = "starsForLevel_" + (i + 1) + "=5";
         TestGame.Start(prefs);
         Assert.Equal(120, UpgradeManager.totalCash);
+        TestGame.Run("click landenex_intro shop", "frames 3", "click landenex_shop vehicle_3", "frames 3");
+        Assert.Contains("New Prices!", TestGame.Run("click landenex_infomenu buy", "frames 3", "show"));
     }
 
     [Fact]
