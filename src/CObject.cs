@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Base of the level objects (portals, flippers, machines, pickups). Each registers itself with
 /// LevelDetails on Start, which activates, ticks and resets it: a collectable one in the level's
-/// list, a gadget in the persistent list, which is ticked whatever the object. A collectable one
-/// gives the first car that touches it a random weapon, and stays collected until the level resets it.
+/// list, a gadget in the persistent list, where every object is ticked, not only collectables. A
+/// collectable one gives the first car that touches it a random weapon, and stays collected until
+/// the level resets it.
 /// </summary>
 public class CObject : MonoBehaviour
 {
