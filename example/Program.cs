@@ -6,13 +6,12 @@ public static class Program
     public static int Main(string[] args)
     {
         GameHost.Boot();
-        string line;
-        while (!UnityEngine.EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        while (!UnityEngine.EngineHost.QuitRequested)
         {
+            string line = Console.ReadLine() ?? "quit"; // the end of the input quits too
             if (!GameHost.Command(line))
                 break;
         }
-        GameHost.Command("quit"); // the end of the input quits too
         return 0;
     }
 }

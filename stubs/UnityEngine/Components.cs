@@ -66,10 +66,10 @@ namespace UnityEngine
             get
             {
                 WheelHit hit;
-                Transform body = transform;
-                while (body != null && body.GetComponent<Rigidbody>() == null) body = body.parent;
+                Rigidbody body = null;
+                for (Transform t = transform; t != null && body == null; t = t.parent) body = t.GetComponent<Rigidbody>();
                 if (body == null || !GetGroundHit(out hit)) return 0f;
-                return Vector3.Dot(body.GetComponent<Rigidbody>().velocity, transform.forward) / (2f * (float)Math.PI * radius) * 60f;
+                return Vector3.Dot(body.velocity, transform.forward) / (2f * (float)Math.PI * radius) * 60f;
             }
         }
 
