@@ -20,7 +20,7 @@ public static class GameHost
         "Persistent/fakePlane2 | Motorcycle_Fake Rigidbody MeshRenderer",
         "Persistent/radar_quad | MeshRadar",
         "SolidTime | SolidTime",
-        "Main Camera | Camera Rigidbody CameraFollow2D SetCullRanges | tag=MainCamera trackingSwitch=true chaseSwitch=true m_lerpFactor=0.1",
+        "Main Camera | Camera Rigidbody CameraFollow2D SetCullRanges | tag=MainCamera trackingSwitch=true chaseSwitch=true",
         "UI Camera | Camera LandenexCam | position=0,0,-10",
         "ControlHandler | ControlHandler",
         "ControlHandler/joystick | UIJoystick UISwitchable UISprite | position=-5,-2,0",
@@ -446,6 +446,12 @@ public static class GameHost
                     sb.AppendLine("  car " + car.myID + ": " + car.name + (car.myID == 0 ? " (player)" : " (AI)")
                         + " lap " + car.currentLap + " position " + RaceManager.getPositionForCompetitor(car.myID)
                         + " engine pitch " + car.source_engine.pitch.ToString("0.00", CultureInfo.InvariantCulture));
+            Motorcycle_Controller player = Motorcycle_Controller.playerCar;
+            if (player != null)
+                sb.AppendLine("  view: " + ControlHandler.self.camText.text.Replace("\n", " ") + ", cabin " + (player.getCabin() ? "on" : "off")
+                    + ", mirror " + (LandenexHud.self.GUI_RearView.gameObject.activeSelf ? "on" : "off"));
+            if (LoopScript.activeLoops.Count > 0)
+                sb.AppendLine("  rings: next " + LoopScript.currentId + ", in order " + LoopScript.numCollected + " of " + LoopScript.numCollectedAnyOrder);
         }
         if (Instructor.isFlashing && Instructor.self != null) sb.AppendLine("hint: " + Instructor.self.instructorText.text);
         if (Persistent.toastTimer > 0 && Persistent.toastText != "") sb.AppendLine("toast: " + Persistent.toastText);

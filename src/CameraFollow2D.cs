@@ -2,7 +2,7 @@ using UnityEngine;
 
 [RequireComponent (typeof(Camera))]
 public class CameraFollow2D : MonoBehaviour {
-	public float m_lerpFactor		= 2;			// 0 lets the object you are hooked on go, 1 points right at it
+	public float m_lerpFactor		= 0.1f;			// 0 lets the object you are hooked on go, 1 points right at it
 	[HideInInspector]
 	public bool  menumode			= true;			// Not in game
 	public Transform camLookTarget;
@@ -315,7 +315,7 @@ public class CameraFollow2D : MonoBehaviour {
 
 		// wants to happen immediately, not lerped
 		if( portalUpdate ) {
-			_thisRigidBody.MoveRotation(Quaternion.Euler(new Vector3(targetYaw, targetPitch, shakeOffset)));
+			_thisRigidBody.MoveRotation(Quaternion.Euler(new Vector3(targetPitch, targetYaw, shakeOffset)));
 		} else {
 			_thisRigidBody.MoveRotation(Quaternion.Euler(new Vector3(lerpPitch, lerpYaw, shakeOffset)));
 		}

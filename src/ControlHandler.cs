@@ -281,7 +281,7 @@ public class ControlHandler : MonoBehaviour
         if(camIndex == 0)
         {
             camAngleIndex = 0;
-            if(Motorcycle_Controller.playerCar != null)
+            if(Motorcycle_Controller.playerCar != null && Motorcycle_Controller.playerCar.getCabin())
             {
                 Motorcycle_Controller.playerCar.toggleCabin();
             }
@@ -289,7 +289,7 @@ public class ControlHandler : MonoBehaviour
         if(camIndex == 1)
         {
             camAngleIndex = 0;
-            if(Motorcycle_Controller.playerCar != null)
+            if(Motorcycle_Controller.playerCar != null && !Motorcycle_Controller.playerCar.getCabin())
             {
                 Motorcycle_Controller.playerCar.toggleCabin();
             }

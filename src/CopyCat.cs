@@ -10,9 +10,9 @@ public class CopyCat : MonoBehaviour
     void Update()
     {
         if(target) {
-            // With yawOnly set the full world rotation is copied; otherwise only local yaw, with X
-            // and Z zeroed.
-            if(yawOnly) {
+            // With yawOnly set only local yaw is copied, with X and Z zeroed; otherwise the full world
+            // rotation.
+            if(!yawOnly) {
                 transform.rotation = target.transform.rotation;
             } else {
                 transform.localEulerAngles = new Vector3(0f, target.transform.localEulerAngles.y, 0f);

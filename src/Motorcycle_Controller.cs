@@ -340,7 +340,7 @@ public class Motorcycle_Controller : MonoBehaviour
 						if(isPlayerVehicle && !m_finishedRace){
 							LandenexHud.showWeaponIcon(WeaponType.weapon_oilslick);
 						}
-						Puff.makeManyPuffs(weapon_detail_stopsign.transform.position);
+						Puff.makeManyPuffs(weapon_detail_oilslick.transform.position);
 					}
 
 					if(_currentWeapon == WeaponType.weapon_boost)
@@ -476,7 +476,7 @@ public class Motorcycle_Controller : MonoBehaviour
 					}
 					if(currentWeapon == WeaponType.weapon_boost && !m_finishedRace){
 						if(isPlayerVehicle){
-							CameraFollow2D.shake(_boostTime,0.5f);
+							CameraFollow2D.shake(1.4f,0.5f);
 							CameraFollow2D.veins(2f);
 							SoundHandler.playClip(SoundHandler.self.clip_Rocket,true);
 						}
@@ -1627,7 +1627,7 @@ public class Motorcycle_Controller : MonoBehaviour
 			int count = 0;
 			
 			foreach(Motorcycle_Controller c in LevelDetails.self.spawnedCars){
-				if(c!=self && !c.isWaitingForRestore){
+				if(c != this && c != null && !c.isWaitingForRestore){
 					float dist = (c.transform.position - body.transform.position).magnitude;
 					if(dist < 34.4f)
 					{
@@ -2397,10 +2397,10 @@ public class Motorcycle_Controller : MonoBehaviour
 		slideFactorRL = flump(slideFactorRLtarg,slideFactorRL);
 		slideFactorRR = flump(slideFactorRRtarg,slideFactorRR);
 
-		suspensionFL.setSidewaysStiffness( slideFactorFLtarg, true);
-		suspensionFR.setSidewaysStiffness( slideFactorFRtarg, true);
-		suspensionRL.setSidewaysStiffness( slideFactorRLtarg, false);
-		suspensionRR.setSidewaysStiffness( slideFactorRRtarg, false);
+		suspensionFL.setSidewaysStiffness( slideFactorFL, true);
+		suspensionFR.setSidewaysStiffness( slideFactorFR, true);
+		suspensionRL.setSidewaysStiffness( slideFactorRL, false);
+		suspensionRR.setSidewaysStiffness( slideFactorRR, false);
 
 		// SetActive is called only when the state changes.
 		if(brakeLight1.activeSelf != (brakeDown || handbrakeDown || revDown))
@@ -2441,7 +2441,7 @@ public class Motorcycle_Controller : MonoBehaviour
 		// trigger it.
 		if(isPlayerVehicle && isGrounded && !lastGrounded && Time.time > _startTime + 1.24f)
 		{
-			if(_boostTime > 0){
+			if(_boostTime > Time.time){
 				CameraFollow2D.shake(1.24f, 1.4f);
 				CameraFollow2D.veins(1.4f);
 			}

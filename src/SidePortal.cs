@@ -36,10 +36,18 @@ public class SidePortal : MonoBehaviour
             {
                 doUpdate = true;
             }
+            if (matchY && Y < 50f)
+            {
+                doUpdate = true;
+            }
             if (matchZ && Z < 50f)
             {
                 doUpdate = true;
             }
+        }
+        else
+        {
+            doUpdate = false;
         }
     }
 
@@ -53,7 +61,7 @@ public class SidePortal : MonoBehaviour
 
         if (matchX)
         {
-            targetposition.z = pt.position.z + offsetVector.z;
+            targetposition.x = pt.position.x + offsetVector.x;
         }
         if (matchY)
         {
@@ -61,7 +69,7 @@ public class SidePortal : MonoBehaviour
         }
         if (matchZ)
         {
-            targetposition.x = pt.position.x + offsetVector.x;
+            targetposition.z = pt.position.z + offsetVector.z;
         }
         transform.position = targetposition;
     }

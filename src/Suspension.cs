@@ -371,7 +371,7 @@ public class Suspension : MonoBehaviour {
                 }
             }
 
-            skidz.enabled = _skiddingOn;
+            skidz.enabled = _skiddingOn && !fadeOut;
         }
     }
 
