@@ -127,7 +127,9 @@ public class DayNightManager : MonoBehaviour {
 			self.LB5Time = -1;
 			self.LB6Time = -1;
 			self.nextStrikeTime = -1;
-			// Clears pending flash steps and any scheduled strike, then returns the skybox to day.
+			self.lightningInProgress = false;
+			// Clears pending flash steps, any scheduled strike and a flash in progress, then returns
+			// the skybox to day.
 			setDay();
 		}
 

@@ -50,7 +50,10 @@ public class GameManager : MonoBehaviour {
 		JSONNode rootNode = JSON.Parse(wwwJSON.text);
 
 		if(rootNode == null || rootNode["slots"] == null)
+		{
+			wwwJSON.Dispose();
 			yield break;
+		}
 	
 		foreach( JSONNode node in rootNode["slots"].AsArray)
 		{
@@ -72,7 +75,7 @@ public class GameManager : MonoBehaviour {
 
 		wwwJSON.Dispose();
 
-		for(int i = 1; i < 4; i++)
+		for(int i = 0; i < 4; i++)
 		{
 			WWW wwwImage = new WWW(preBannerImageURL[i]);
 			yield return wwwImage;

@@ -13,7 +13,7 @@ public class IAS_Analytics
 	{
 		// Captured once, e.g. "1920x1080". Later resolution changes are not reflected.
 		this.SWH = string.Concat(new object[]{Screen.width, "x", Screen.height});
-		this.DID = string.Empty;
+		this.DID = WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
 		this.PID = WWW.EscapeURL("UA-XXXXXXXX-X");
 		// Escaped here once so these values can be appended to the query as they are.
 		this.BID = WWW.EscapeURL(IAS_Manager.Instance.BundleID);

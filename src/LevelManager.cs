@@ -43,7 +43,7 @@ public class LevelManager : MonoBehaviour {
         }
         set {
             _selectedAirplaneId = value;
-            PlayerPrefs.SetInt("selectedAirplaneId", 0);
+            PlayerPrefs.SetInt("selectedAirplaneId", value);
             PlayerPrefs.Save();
         }
     }

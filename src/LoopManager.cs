@@ -10,9 +10,9 @@ public class LoopManager : MonoBehaviour
 	public Material mat_loop_enabled;
 	public Material mat_loop_disabled;
 	
-	void Start()
+	void Awake()
 	{
-		// Set in Start, so hoops that read self from their own Start may run first and see null.
+		// Set in Awake, so hoops that read self from their own Start find it.
 		self = this;
 	}
 	

@@ -247,13 +247,15 @@ public class LoopScript : MonoBehaviour
 			SoundHandler.playClip(SoundHandler.self.clip_Cone, true);
 			deactivateMe();
 			
-			currentId = id + 1;
-			
-			// The check runs after currentId moved to id + 1, so isCurrent is false here and
-			// numCollected does not increase.
 			if (isCurrent)
 			{
 				numCollected ++;
+			}
+			
+			// Progress never moves back to a ring behind the furthest one collected.
+			if (id + 1 > currentId)
+			{
+				currentId = id + 1;
 			}
 		}
 	}

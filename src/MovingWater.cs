@@ -36,7 +36,7 @@ public class MovingWater : MonoBehaviour
 		if(SelfMaterial)
 		{
 			//No need to do color manipullation if we're not going to change the transparency
-			if(ChangeTransparency && SelfMaterial.HasProperty("_color"))
+			if(ChangeTransparency && SelfMaterial.HasProperty("_Color"))
 			{	
 				SelfColor = SelfMaterial.color;
 			}

@@ -11,15 +11,16 @@ public class SolidTime : MonoBehaviour {
 	public static float deltaTime = 0;
 
 	void Start () {
+		currentTime = DateTime.Now;
 	}
 
 	void Update () {
 	
 		lastTime = currentTime; // value at frame1
 		currentTime = DateTime.Now; // value at frame 2
-		// Only the millisecond part is compared, so a gap of a second or more is wrapped into 0 to
-		// 1 second; e.g. 950 ms to 20 ms gives -930, plus 1000 is 70 ms, or 0.07 s.
-		deltaTime = currentTime.Millisecond - lastTime.Millisecond;
+		// The whole gap between the two readings, e.g. 950 ms past one second to 20 ms past the
+		// next is 70 ms, or 0.07 s.
+		deltaTime = (float)(currentTime - lastTime).TotalMilliseconds;
 
 		if(deltaTime < 0){
 			deltaTime += 1000;

@@ -38,6 +38,9 @@ public class SoundHandler : MonoBehaviour {
 	private void doAddClips() {
 		if (!addedClips) {
 			addedClips = true;
+			// A destroyed handler's sources are dropped from the shared lists.
+			if (sources != null) sources.RemoveAll(s => s == null);
+			if (chatterSources != null) chatterSources.RemoveAll(s => s == null);
 			foreach (AudioClip c in chatterClips) {
 				addChatter (c);
 			}
@@ -65,13 +68,17 @@ public class SoundHandler : MonoBehaviour {
 	public static void pauseAll(){
 		if (sources != null) {
 			foreach (AudioSource source in sources) {
-				source.pitch = 0.0f;
+				if (source != null) {
+					source.pitch = 0.0f;
+				}
 			}
 		}
 		
 		if (chatterSources != null) {
 			foreach (AudioSource source in chatterSources) {
-				source.pitch = 0.0f;
+				if (source != null) {
+					source.pitch = 0.0f;
+				}
 			}
 		}
 	}
@@ -79,13 +86,17 @@ public class SoundHandler : MonoBehaviour {
 	public static void unPauseAll(){
 		if (sources != null) {
 			foreach (AudioSource source in sources) {
-				source.pitch = 1.0f;
+				if (source != null) {
+					source.pitch = 1.0f;
+				}
 			}
 		}
 		
 		if (chatterSources != null) {
 			foreach (AudioSource source in chatterSources) {
-				source.pitch = 1.0f;
+				if (source != null) {
+					source.pitch = 1.0f;
+				}
 			}
 		}
 	}

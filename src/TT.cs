@@ -41,15 +41,15 @@ public class TT: MonoBehaviour {
 	}
 
 	/// <summary>
-	/// "#.#" drops the leading zero, so one is added below 1, and ".0" is appended to whole
-	/// numbers; e.g. 0.5 gives "0.5", 3 gives "3.0".
+	/// "#.#" drops the leading zero, so one is added where it is missing, and ".0" is appended to
+	/// whole numbers; e.g. 0.5 gives "0.5", 3 gives "3.0".
 	/// </summary>
 	public static string formatTime(float inVal){
 		string output = inVal.ToString("#.#");
 		if(inVal < 0.1f){
 			output = "0.0";
 		}
-		if(inVal < 1){
+		if(output.StartsWith(".")){
 			output = "0"+output;
 		}
 		if(output.IndexOf(".") == -1){
@@ -70,7 +70,7 @@ public class TT: MonoBehaviour {
 		
 		for(int i = text.Length-1; i >= 0; i--){
 			output = text[i] + output;
-			if((text.Length-i)%3 == 0 && i > 0){
+			if((text.Length-i)%3 == 0 && i > 0 && text[i-1] != '-'){
 				output = thousandsSep + output;
 			}
 		}
@@ -87,7 +87,7 @@ public class TT: MonoBehaviour {
 	}
 
 	public static string formatDistance(float inVal){
-		string output = string.Format("{0:##,###.#}", inVal*4);
+		string output = string.Format("{0:#,##0.#}", inVal*4);
 		if(output.IndexOf(".") == -1){
 			output += ".0";
 		}

@@ -302,7 +302,7 @@ public class UpgradeManager : MonoBehaviour {
 
             // Checks run in order: id 0 and the global unlocks win before cost is looked at. A
             // cost of -1 means cash never unlocks the vehicle; only its "vehicle_unlocked_" +
-            // index purchase does. Any other cost is compared with the cached _totalCash.
+            // index purchase does. Any other cost is compared with totalCash.
             if (PurchaseManager.CheckPurchase("flyplane_unlock_all_vehicles"))
                 return true;
 
@@ -316,7 +316,7 @@ public class UpgradeManager : MonoBehaviour {
             }
 
             //else check if we have enough money for it
-            return _totalCash >= AirportManager.airplaneFromId(index).cost;
+            return totalCash >= AirportManager.airplaneFromId(index).cost;
         }
 
         //unknown airplane

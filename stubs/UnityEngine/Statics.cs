@@ -1,5 +1,5 @@
 // Stand-in for Unity's static services: Time, Input, PlayerPrefs, Debug, Application, Resources,
-// Screen, Physics, LayerMask and the plain settings classes. Time, Input (set by the host),
+// Screen, SystemInfo, Physics, LayerMask and the plain settings classes. Time, Input (set by the host),
 // PlayerPrefs (one file), Resources (the host's registry) and LayerMask names are real.
 using System;
 using System.Collections.Generic;
@@ -283,6 +283,15 @@ namespace UnityEngine
     public static class iPhoneSettings
     {
         public static bool screenCanDarken { get; set; }
+    }
+
+    public static class SystemInfo
+    {
+        /// <summary>Stable for this machine, as a device's own identifier is: a hash of its name.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get { return Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant(); }
+        }
     }
 
     public sealed class HideInInspector : Attribute { }
