@@ -23,7 +23,8 @@ public class LandenexAdvertButton : LandenexButton {
     static public bool secondMaterialApplied = false;
 
 
-    public void Start() {
+    public override void Start() {
+        base.Start();
         if (isBillboard == true && firstMaterialApplied == false && secondMaterialApplied == false) {
             targetMaterial.mainTexture = sourceMaterial.mainTexture;
         }
@@ -64,13 +65,13 @@ public class LandenexAdvertButton : LandenexButton {
 
     public void FixedUpdate() {
 
-        if(Persistent.disableIAS && !shownIgnoringIASAds) {
-            shownIgnoringIASAds = true;
+        if(Persistent.disableIAS) {
             adPending = false;
 
-            if(Persistent.inEditor)
+            if(Persistent.inEditor && !shownIgnoringIASAds)
                 Debug.Log("Ignoring IAS ads");
 
+            shownIgnoringIASAds = true;
             return;
         }
 
@@ -133,7 +134,7 @@ public class LandenexAdvertButton : LandenexButton {
 
             UITexture tex2D = GetComponent<UITexture>();
 
-            if (tex2D != null) {
+            if (tex != null || tex2D != null) {
                 if (tex != null)
                     tex.material.mainTexture = adTexture;
                 else if (tex2D != null)

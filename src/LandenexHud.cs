@@ -100,6 +100,8 @@ public class LandenexHud : MonoBehaviour
         hide(self.radar_quad);
         hide(self.velo_quad);
         hide(self.altimeter_quad);
+        // The mirror hideEverything hid comes back on the next Update if the cabin view is on.
+        self._mirrorEnabled = false;
 
         if (defaultMode)
         {
@@ -114,9 +116,8 @@ public class LandenexHud : MonoBehaviour
     {
         if (self != null)
         {           
-            // The label is cleared, but lastTopText is not, so setting the same text again
-            // afterwards is skipped.
             self.topText.text = "";
+            lastTopText = "";
 
             hide(self.topText);
             hide(self.topTextLeft);

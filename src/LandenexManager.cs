@@ -212,9 +212,8 @@ public class LandenexManager : MonoBehaviour
             {
                 self.hideMenu(m);
             }
+            self.currentMenu = null;
         }
-        // This runs even when self is null and would then throw.
-        self.currentMenu = null;
     }
 
     public void hideMenu( LandenexMenu inMenu )

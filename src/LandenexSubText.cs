@@ -52,7 +52,12 @@ public class LandenexSubText : MonoBehaviour
 			
 			if (backPanel && subMesh)
 			{
-				backPanel.renderer.bounds.Encapsulate(subMesh.renderer.bounds);
+				// The panel grows to the box round itself and the text, and is centred on it.
+				Bounds fit = backPanel.renderer.bounds;
+				fit.Encapsulate(subMesh.renderer.bounds);
+				Vector3 size = backPanel.renderer.bounds.size;
+				backPanel.transform.localScale = Vector3.Scale(backPanel.transform.localScale, new Vector3(fit.size.x / size.x, fit.size.y / size.y, 1f));
+				backPanel.transform.position = new Vector3(fit.center.x, fit.center.y, backPanel.transform.position.z);
 			}
 			}
 		}

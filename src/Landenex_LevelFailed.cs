@@ -59,8 +59,8 @@ public class Landenex_LevelFailed : LandenexMenu {
 		if (inString == "retry")
 		{
                         // On exactly the fifth crash without a win, and only in levels below 10,
-                        // the player is offered a change of controls. Only the yes path resets the
-                        // crash counter.
+                        // the player is offered a change of controls. The no callback comes first:
+                        // only no (restart) resets the crash counter, yes opens the controls.
                         if (Persistent.self.totalCrashesWithoutVictory == 5 && LevelManager.currentLevelID < 10)
 			{
                                 LandenexManager.self.messageBoxYesNo("Oh no!","You've crashed a few times; would you like to change your controls?",delegate() {

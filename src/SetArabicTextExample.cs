@@ -6,7 +6,7 @@ public class SetArabicTextExample : MonoBehaviour {
     public bool tash;
 
 	void Start () {
-        this.gameObject.guiText.text = ArabicSupport.ArabicFixer.Fix( this.text, true, true);
+        this.gameObject.guiText.text = ArabicSupport.ArabicFixer.Fix( this.text, tash, true);
     }
 	
 	void Update () 

@@ -18,12 +18,12 @@ public class SubText : MonoBehaviour {
 		text_main = GetComponent<GUIText>();
 		
 		GameObject subGO = new GameObject("sub");
-		subGO.transform.localPosition = transform.localPosition;
-		subGO.transform.localScale = transform.localScale;
 		
 		if (transform.parent != null){
 			subGO.transform.parent = transform.parent;
 		}
+		subGO.transform.localPosition = transform.localPosition;
+		subGO.transform.localScale = transform.localScale;
 		
 		text_sub = (GUIText)subGO.AddComponent<GUIText>();
 		// Copied only once. Later changes to text_main.text are not mirrored unless text_sub is

@@ -66,8 +66,8 @@ public class UISwitchable : MonoBehaviour {
 					// Left and right swap with their offsets negated. For example, left (0, 20)
 					// and right (0, 120) become left (1, -120) and right (1, -20), mirroring the
 					// widget across the screen.
-					mSprite.leftAnchor.Set (notoLS, -oRA);
-					mSprite.rightAnchor.Set (notoRS, -oLA);
+					mSprite.leftAnchor.Set (notoRS, -oRA);
+					mSprite.rightAnchor.Set (notoLS, -oLA);
 				} else {
 					mSprite.leftAnchor.Set (oLS, oLA);
 					mSprite.rightAnchor.Set (oRS, oRA);

@@ -58,7 +58,7 @@ public class Landenex_Purchase : LandenexMenu
     }
 
     /// <summary>
-    /// Hides every panel except the chosen one; sub_restoring is not hidden here.
+    /// Hides every panel except the chosen one.
     /// </summary>
     public void setPanel(GameObject inObj)
     {
@@ -67,6 +67,7 @@ public class Landenex_Purchase : LandenexMenu
         sub_buying.SetActive(false);
         sub_error.SetActive(false);
         sub_bought.SetActive(false);
+        sub_restoring.SetActive(false);
         this.currentPanel = inObj;
         this.currentPanel.SetActive(true);
 

@@ -70,15 +70,17 @@ public class Landenex_TiltSelect : LandenexMenu
             this.cb_rightHanded.setState(ControlHandler.right_enabled);
         }
 
-        // Records the first chosen scheme; this screen does not itself change tilt_enabled here.
+        // Sets the chosen scheme and records it as the first one.
         if (inString == "tilt")
         {
+            ControlHandler.setTilt(true);
             GoogleAnalytics.LogEvent("Control: User chose Tilt (first play)");
             Landenex_LevelSelectSimple.show();
             PlayerPrefs.SetInt("originalControlSchemeWasTilt", 1);
         }
         if (inString == "touch")
         {
+            ControlHandler.setTilt(false);
             GoogleAnalytics.LogEvent("Control: User chose Touch (first play)");
             Landenex_LevelSelectSimple.show();
             PlayerPrefs.SetInt("originalControlSchemeWasTilt", 0);

@@ -291,6 +291,7 @@ namespace UnityEngine
 
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
+        public Vector3 size { get { return extents * 2f; } }
 
         public void Encapsulate(Bounds bounds)
         {
