@@ -104,6 +104,31 @@ public class AdTests : IDisposable
         TestGame.Run("key Escape", "frames 30");
         Landenex_BackScreen back = TestGame.Get<Landenex_BackScreen>("landenex_backscreen");
         Assert.Equal(256, back.btn1.GetComponent<UITexture>().mainTexture.width);
+
+        // with the cross-promotion switched off a new advert is not loaded
+        Persistent.disableIAS = true;
+        TestGame.Run("click landenex_backscreen no", "frames 3");
+        banner.mainTexture = null;
+        banner.GetComponent<LandenexAdvertButton>().updateAdvert();
+        TestGame.Run("frames 60");
+        Assert.Null(banner.mainTexture);
+    }
+
+    [Fact]
+    public void AdvertButtonsOnARendererAndDebugOnes()
+    {
+        TestGame.Start();
+        LandenexAdvertButton billboard = new GameObject("billboard").AddComponent<LandenexAdvertButton>();
+        Renderer quad = billboard.gameObject.AddComponent<MeshRenderer>();
+        quad.material = new Material();
+        Texture2D ad = new Texture2D(64, 64, TextureFormat.ARGB32, false);
+        billboard.setTexture(ad);
+        Assert.Same(ad, quad.material.mainTexture);
+
+        GameObject debug = new GameObject("debug");
+        debug.AddComponent<LandenexAdvertButton>().isDebug = true;
+        TestGame.Run("frames 2");
+        Assert.True(debug == null);
     }
 
     [Fact]
@@ -121,12 +146,15 @@ public class AdTests : IDisposable
     [Fact]
     public void PreCloseBannerSlotsComeFromTheJson()
     {
-        Serve("ads.example/ad/23.json", "{\"slots\":[{\"slotid\":\"pre_2\",\"adurl\":\"https://example.org/two\",\"imgurl\":\"http://ads.example/img/two.png?v=3\"}]}");
+        Serve("ads.example/ad/23.json", "{\"slots\":[{\"slotid\":\"pre_2\",\"adurl\":\"https://example.org/two\",\"imgurl\":\"http://ads.example/img/two.png?v=3\"}," +
+            "{\"slotid\":\"pre_0\",\"adurl\":\"https://example.org/zero\",\"imgurl\":\"http://ads.example/img/zero.png\"}]}");
         Serve("ads.example/img/two.png", Png(64, 32));
+        Serve("ads.example/img/zero.png", Png(16, 16));
         TestGame.ServerFolder = folder;
         TestGame.Start();
         Assert.Equal("https://example.org/two", GameManager.Instance.GetPreAdURL(2));
         Assert.Equal(64, GameManager.Instance.GetPreBannerTexture(2).width);
+        Assert.Equal(16, GameManager.Instance.GetPreBannerTexture().width);
         Assert.Equal("", GameManager.Instance.GetPreAdURL(1));
     }
 }

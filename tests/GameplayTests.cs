@@ -58,11 +58,14 @@ public class GameplayTests
         Trigger("PlaneHoop:2");
         Assert.True(LoopScript.did_get_all_loops);
         Assert.False(LoopScript.missed_one_hoop);
+        Assert.Equal(3, LoopScript.numCollected);
 
         TestGame.Ride(3);
         Trigger("PlaneHoop:2");
         Assert.True(LoopScript.missed_one_hoop);
         Assert.False(LoopScript.did_get_all_loops);
+        Trigger("PlaneHoop:0");
+        Assert.Equal(3, LoopScript.currentId);
     }
 
     [Fact]
@@ -112,6 +115,17 @@ public class GameplayTests
         EngineHost.SendMessage(slick.gameObject, "OnTriggerEnter", TestGame.Child(car.transform, "body").GetComponent<Collider>());
         Assert.Equal(Time.time + 2.222f, car.weaponSkidTime, 2);
         Assert.Equal(10f, car.rigidbody.velocity.magnitude, 1);
+
+        Player.setWeapon(Motorcycle_Controller.WeaponType.weapon_boost, true);
+        TestGame.Run("touch 2 952 235", "frames 2", "touch 2 952 335");
+        float roll = 0;
+        for (int i = 0; i < 10; i++)
+        {
+            TestGame.Run("frames 1");
+            float z = CameraFollow2D.self.transform.eulerAngles.z;
+            roll = System.Math.Max(roll, z > 180 ? 360 - z : z);
+        }
+        Assert.True(roll > 0.3f);
     }
 
     [Fact]
@@ -121,6 +135,10 @@ public class GameplayTests
         TestGame.Ride(2);
         Trigger("portal_in");
         Assert.Equal(new Vector3(-20, 0, 60), Player.transform.position);
+        TestGame.Run("frames 1");
+        Vector3 view = CameraFollow2D.self.transform.eulerAngles;
+        Assert.True(view.y < 1 || view.y > 359);
+        Assert.InRange(view.x, 5f, 30f);
         Trigger("40");
         Assert.Equal(40f, Player.rigidbody.velocity.magnitude, 1);
         Player.rigidbody.velocity = new Vector3(0, 0, 5);
@@ -156,10 +174,15 @@ public class GameplayTests
         bool cabin = Player.getCabin();
         TestGame.Run("key V");
         Assert.NotEqual(cabin, Player.getCabin());
+        TestGame.Run("frames 2", "click ControlHandler global_options", "frames 3", "click landenex_pausemenu play", "frames 3");
+        Assert.True(LandenexHud.self.GUI_RearView.gameObject.activeSelf);
         TestGame.Run("key V");
         Trigger("gravity");
         TestGame.Run("frames 90");
         Assert.Equal(180f, CameraFollow2D.self.transform.eulerAngles.z, 0);
+        ControlHandler.setOsPlane();
+        Assert.False(Player.getCabin());
+        Assert.Equal("Camera:\nRear", ControlHandler.self.camText.text);
     }
 
     [Fact]

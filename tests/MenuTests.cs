@@ -51,9 +51,11 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("asked_for_controls_new"));
         TestGame.Run("click landenex_tiltselect touch", "frames 3", "click landenex_intro play", "frames 3");
         Assert.Equal("landenex_intro", TestGame.Menu);
+        Assert.False(ControlHandler.tilt_enabled);
         TestGame.Run("click landenex_intro options", "frames 3");
         Assert.Equal("landenex_tiltselect", TestGame.Menu);
         TestGame.Run("click landenex_tiltselect tilt", "frames 3", "click landenex_intro vs", "frames 3");
+        Assert.True(ControlHandler.tilt_enabled);
         Assert.Equal("landenex_vselect", TestGame.Menu);
         TestGame.Run("click landenex_vselect back", "frames 3", "click landenex_intro shop", "frames 3");
         Assert.Equal("landenex_shop", TestGame.Menu);
@@ -83,6 +85,36 @@ public class MenuTests
         TestGame.Run("click landenex_tiltselect tilt", "frames 3");
         Assert.Equal(1, PlayerPrefs.GetInt("originalControlSchemeWasTilt"));
         Assert.Equal("landenex_intro", TestGame.Menu);
+    }
+
+    [Fact]
+    public void ShadowTextAndBackPanelsFitTheirText()
+    {
+        TestGame.Start();
+        GameObject holder = new GameObject("holder");
+        holder.transform.position = new Vector3(1, 0, 0);
+        GameObject main = new GameObject("main");
+        main.transform.parent = holder.transform;
+        main.transform.localPosition = new Vector3(0.5f, 0.5f, 0);
+        main.AddComponent<GUIText>();
+        main.AddComponent<SubText>();
+        Vector3 shadow = TestGame.Child(holder.transform, "sub").localPosition;
+        Assert.Equal(0.502f, shadow.x, 3);
+        Assert.Equal(0.498f, shadow.y, 3);
+
+        LandenexSubText label = new GameObject("label").AddComponent<LandenexSubText>();
+        GameObject panel = new GameObject("backpanel");
+        panel.AddComponent<MeshRenderer>();
+        panel.transform.parent = label.transform;
+        GameObject text = new GameObject("text");
+        text.AddComponent<TextMesh>();
+        text.AddComponent<MeshRenderer>();
+        text.transform.parent = label.transform;
+        text.transform.localPosition = new Vector3(1, 0, 0);
+        text.transform.localScale = new Vector3(4, 1, 1);
+        label.text = "A longer line";
+        Assert.Equal(new Vector3(4, 1, 1), panel.transform.localScale);
+        Assert.Equal(new Vector3(1, 0, 0), panel.transform.position);
     }
 
     [Fact]

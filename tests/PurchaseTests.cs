@@ -20,6 +20,7 @@ public class PurchaseTests
         Assert.True(store.sub_avail.activeSelf);
 
         Assert.Contains("txt_error: Oh no!", TestGame.Run("click landenex_purchase restore_purchases", "frames 3", "show"));
+        Assert.False(store.sub_restoring.activeSelf);
         TestGame.Run("click landenex_purchase back_normal", "frames 3");
         Assert.Equal("landenex_intro", TestGame.Menu);
         Assert.Contains("level_2/text_locked: [F83636]locked", TestGame.Run("show"));

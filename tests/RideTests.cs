@@ -47,6 +47,27 @@ public class RideTests
         TestGame.Run("release RightArrow", "hold Space", "frames 3");
         Assert.True(ControlHandler.specialBrake);
         Assert.True(player.handbrakeDown);
+
+        // a skid that starts in the air leaves no trail
+        player.suspensionRL.slipValue = 2f;
+        TestGame.Run("frames 1");
+        Assert.False(player.suspensionRL.skidz.enabled);
+    }
+
+    [Fact]
+    public void AHookedCarDropsOnlyOnceThePlayerIsClear()
+    {
+        TestGame.Start();
+        TestGame.Ride(2);
+        Car(2).transform.position = new Vector3(2000, 0, 0);
+        Car(3).transform.position = new Vector3(3000, 0, 0);
+        Car(1).doUnstick(true);
+        Car(0).transform.position = Car(1).body.position;
+        TestGame.Run("frames 90");
+        Assert.True(Car(1).isWaitingForRestore);
+        Car(0).transform.position = new Vector3(0, 0, -500);
+        TestGame.Run("frames 2");
+        Assert.False(Car(1).isWaitingForRestore);
     }
 
     [Fact]

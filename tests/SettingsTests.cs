@@ -15,6 +15,11 @@ public class SettingsTests
         ControlHandler.setLeftie(true);
         Assert.Equal(1f, stick.leftAnchor.relative);
         ControlHandler.setLeftie(false);
+        UISprite bar = new GameObject("bar").AddComponent<UISprite>();
+        bar.leftAnchor.Set(0, 20);
+        bar.rightAnchor.Set(1, -50);
+        bar.gameObject.AddComponent<UISwitchable>().setSwitched(true);
+        Assert.Equal(new[] { 0f, 50, 1, -20 }, new[] { bar.leftAnchor.relative, bar.leftAnchor.absolute, bar.rightAnchor.relative, bar.rightAnchor.absolute });
 
         TestGame.Boot();
         Assert.False(ControlHandler.right_enabled);
@@ -117,5 +122,22 @@ public class SettingsTests
         Assert.NotEqual(coin.y, GameObject.Find("coin").transform.localPosition.y);
         Particle[] blades = GameObject.Find("grass").GetComponent<ParticleEmitter>().particles;
         Assert.Equal(new Vector2(1, 18), new Vector2(blades[2].position.x, blades[2].position.z));
+
+        // decor that follows the bike: a yaw-only copy, and side portals along X and along Y
+        Transform player = LevelDetails.getCar(0).transform;
+        CopyCat copy = new GameObject("copy").AddComponent<CopyCat>();
+        copy.target = player;
+        copy.yawOnly = true;
+        SidePortal alongX = new GameObject("alongX").AddComponent<SidePortal>();
+        alongX.matchX = true;
+        SidePortal alongY = new GameObject("alongY").AddComponent<SidePortal>();
+        alongY.matchY = true;
+        player.position = new Vector3(10, 5, 20);
+        player.eulerAngles = new Vector3(30, 45, 0);
+        TestGame.Run("frames 2");
+        Assert.Equal(0f, copy.transform.eulerAngles.x, 1);
+        Assert.Equal(45f, copy.transform.eulerAngles.y, 1);
+        Assert.Equal(new Vector3(10, 0, 0), alongX.transform.position);
+        Assert.Equal(new Vector3(0, 6, 0), alongY.transform.position);
     }
 }

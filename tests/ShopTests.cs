@@ -39,6 +39,18 @@ public class ShopTests
     }
 
     [Fact]
+    public void StarsJustEarnedUnlockAVehicle()
+    {
+        string[] prefs = new string[9];
+        for (int i = 0; i < 9; i++) prefs[i] = "starsForLevel_" + (i + 1) + "=3";
+        TestGame.Start(prefs);
+        Assert.False(UpgradeManager.isAirplaneUnlocked(1));
+        PlayerPrefs.SetInt("starsForLevel_10", 3);
+        UpgradeManager.setCacheDirty();
+        Assert.True(UpgradeManager.isAirplaneUnlocked(1));
+    }
+
+    [Fact]
     public void CashIsCappedAtThreeStarsALevel()
     {
         string[] prefs = new string[40];
