@@ -99,7 +99,9 @@ public class AdTests : IDisposable
         string clicked = TestGame.Run("click landenex_intro advert");
         Assert.Contains("Application.OpenURL: https://play.google.com/store/apps/details?id=com.other.game", clicked);
         Assert.Contains("GoogleAnalytics: IAS: IAS Ad Clicked", clicked);
-        Assert.Contains("request not sent", TestGame.Run("frames 1"));
+        string hit = TestGame.Run("frames 1");
+        Assert.Contains("request not sent", hit);
+        Assert.DoesNotContain("&cid=&", hit);
 
         TestGame.Run("key Escape", "frames 30");
         Landenex_BackScreen back = TestGame.Get<Landenex_BackScreen>("landenex_backscreen");
