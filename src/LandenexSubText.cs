@@ -53,10 +53,10 @@ public class LandenexSubText : MonoBehaviour
 			if (backPanel && subMesh)
 			{
 				// The panel grows to the box round itself and the text, and is centred on it.
-				Bounds fit = backPanel.renderer.bounds;
+				Bounds panel = backPanel.renderer.bounds;
+				Bounds fit = panel;
 				fit.Encapsulate(subMesh.renderer.bounds);
-				Vector3 size = backPanel.renderer.bounds.size;
-				backPanel.transform.localScale = Vector3.Scale(backPanel.transform.localScale, new Vector3(fit.size.x / size.x, fit.size.y / size.y, 1f));
+				backPanel.transform.localScale = Vector3.Scale(backPanel.transform.localScale, new Vector3(fit.size.x / panel.size.x, fit.size.y / panel.size.y, 1f));
 				backPanel.transform.position = new Vector3(fit.center.x, fit.center.y, backPanel.transform.position.z);
 			}
 			}
