@@ -12,7 +12,7 @@ public class IAS_Analytics
 	public IAS_Analytics ()
 	{
 		// Captured once, e.g. "1920x1080". Later resolution changes are not reflected.
-		this.SWH = string.Concat(new object[]{Screen.width, "x", Screen.height});
+		this.SWH = Screen.width + "x" + Screen.height;
 		this.DID = WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
 		this.PID = WWW.EscapeURL("UA-XXXXXXXX-X");
 		// Escaped here once so these values can be appended to the query as they are.

@@ -58,7 +58,7 @@ public class LandenexCamPosHorz : MonoBehaviour
 				}
 
 				
-				float center = ((float)realScreenX * 0.75f) / ((float)realScreenY);
+				float center = (realScreenX * 0.75f) / realScreenY;
 				
 				float localOffH = transform.localPosition.x / center;
 				horzVal = localOffH;
@@ -71,12 +71,12 @@ public class LandenexCamPosHorz : MonoBehaviour
 				}
 
 				
-				float center = ((float)realScreenX * 0.75f) / ((float)realScreenY);
+				float center = (realScreenX * 0.75f) / realScreenY;
 				
-				edgeNegX = ((float)transform.localPosition.x - ((transform.localScale.x) * 0.5f ) ) / center;
-				edgePosX = ((float)transform.localPosition.x + ((transform.localScale.x) * 0.5f ) ) / center;
-				edgeNegY = ((float)transform.localPosition.y - ((transform.localScale.y) * 0.5f ) );
-				edgePosY = ((float)transform.localPosition.y + ((transform.localScale.y) * 0.5f ) );
+				edgeNegX = (transform.localPosition.x - ((transform.localScale.x) * 0.5f ) ) / center;
+				edgePosX = (transform.localPosition.x + ((transform.localScale.x) * 0.5f ) ) / center;
+				edgeNegY = (transform.localPosition.y - ((transform.localScale.y) * 0.5f ) );
+				edgePosY = (transform.localPosition.y + ((transform.localScale.y) * 0.5f ) );
 			}
 		}
 		

@@ -39,27 +39,27 @@ public class LandenexLevelButton : LandenexButton
         {
             if (t.name == "sub_star_1")
             {
-                sub_star_1 = (GameObject)t.gameObject;
+                sub_star_1 = t.gameObject;
             }
             if (t.name == "sub_star_2")
             {
-                sub_star_2 = (GameObject)t.gameObject;
+                sub_star_2 = t.gameObject;
             }
             if (t.name == "sub_star_3")
             {
-                sub_star_3 = (GameObject)t.gameObject;
+                sub_star_3 = t.gameObject;
             }
             if (t.name == "sub_star_1d")
             {
-                sub_star_1d = (GameObject)t.gameObject;
+                sub_star_1d = t.gameObject;
             }
             if (t.name == "sub_star_2d")
             {
-                sub_star_2d = (GameObject)t.gameObject;
+                sub_star_2d = t.gameObject;
             }
             if (t.name == "sub_star_3d")
             {
-                sub_star_3d = (GameObject)t.gameObject;
+                sub_star_3d = t.gameObject;
             }
         }
     }

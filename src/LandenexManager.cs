@@ -40,7 +40,7 @@ public class LandenexManager : MonoBehaviour
 		List<LandenexMenu> tMenus = new List<LandenexMenu>();
 		foreach( Transform t in gameObject.transform )
 		{
-            LandenexMenu com = (LandenexMenu)t.GetComponent<LandenexMenu>();
+            LandenexMenu com = t.GetComponent<LandenexMenu>();
             if (com != null)
             {
                 tMenus.Add(com);

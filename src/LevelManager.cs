@@ -150,7 +150,7 @@ public class LevelManager : MonoBehaviour {
 
 
         try {
-            levelInstance = (GameObject)Instantiate((GameObject)Resources.Load(levelString, typeof(GameObject)));
+            levelInstance = (GameObject)Instantiate(Resources.Load(levelString, typeof(GameObject)));
         } catch (System.ArgumentException) {
             Debug.LogError("Couldn't instantiate level " + inLevel);
         }

@@ -131,7 +131,7 @@ public class MeshRadar : MonoBehaviour
 			
 			brick.transform.localEulerAngles = new Vector3(0,0,0);
 			
-			UISprite uis = brick.GetComponent<UISprite>() as UISprite;
+			UISprite uis = brick.GetComponent<UISprite>();
 			
 			if (forceGreen)
 			{

@@ -781,7 +781,7 @@ public class Motorcycle_Controller : MonoBehaviour
 			_UpgradeSpeedModifier = UpgradeManager.speedFromCar(myCharacter);
 			_UpgradeTorqueModifier = UpgradeManager.torqueFromCar(myCharacter);
 			
-			if((bool)GetComponent<CarDamage>()) {
+			if(GetComponent<CarDamage>()) {
 				GetComponent<CarDamage>().lateStart();
 			}
 			

@@ -25,7 +25,7 @@ public class SubText : MonoBehaviour {
 		subGO.transform.localPosition = transform.localPosition;
 		subGO.transform.localScale = transform.localScale;
 		
-		text_sub = (GUIText)subGO.AddComponent<GUIText>();
+		text_sub = subGO.AddComponent<GUIText>();
 		// Copied only once. Later changes to text_main.text are not mirrored unless text_sub is
 		// set too.
 		text_sub.text = text_main.text;
