@@ -27,9 +27,6 @@ public class CFlipper : CObject {
 
 	public bool isHinged = true;
 
-	public CFlipper() {
-	}
-
 	public override void Start() {
 		base.Start();
 	}
@@ -45,14 +42,14 @@ public class CFlipper : CObject {
 				if( fixVehiclePosition ) {
 					// Keeps the bike's distance from the pad but moves it onto the pad's forward
 					// axis: 3 units off to the side becomes 3 units straight ahead.
-					float dist = (base.transform.position - Motorcycle_Controller.playerCar.transform.position).magnitude;
-					Motorcycle_Controller.playerCar.transform.position = base.transform.position + base.transform.forward * dist;
+					float dist = (transform.position - Motorcycle_Controller.playerCar.transform.position).magnitude;
+					Motorcycle_Controller.playerCar.transform.position = transform.position + transform.forward * dist;
 				}
 				vector_from_angle = new Vector3(Mathf.Cos(Mathf.Deg2Rad * launchAngle), Mathf.Sin(Mathf.Deg2Rad * launchAngle), 0);
 				if( targetObject != null ) {
 					vector_from_angle = (targetObject.transform.position - Motorcycle_Controller.self.body.transform.position).normalized;
 				} else {
-					vector_from_angle = base.transform.forward;
+					vector_from_angle = transform.forward;
 				}
 				// Exit speed is always forcedExitSpeed, whatever the entry speed.
 				Motorcycle_Controller.self.body.velocity = vector_from_angle * forcedExitSpeed;
@@ -86,7 +83,7 @@ public class CFlipper : CObject {
 		// Position is rewritten only when the extension changed, so an idle pad keeps its
 		// placement.
 		if( extensionDistance != lastExtensionDistance ) {
-			base.transform.position = _startPos + base.transform.forward * extensionDistance;
+			transform.position = _startPos + transform.forward * extensionDistance;
 		}
 
 		lastExtensionDistance = extensionDistance;
@@ -96,7 +93,7 @@ public class CFlipper : CObject {
 		base.ResetObject();
 
 		state				= CFlipper.CollectableState.state_ready;
-		base.transform.position = _startPos;
+		transform.position = _startPos;
 		extensionDistance = 0f;
 	}
 }

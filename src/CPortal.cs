@@ -30,9 +30,6 @@ public class CPortal : CObject {
 	private Vector3 cachedVelocity = Vector3.zero;
 	private Vector3 cachedAngle = Vector3.zero;
 
-	public CPortal() {
-	}
-
 	public override void Start() {
 		base.Start();
 
@@ -92,7 +89,7 @@ public class CPortal : CObject {
 
 	private void hidePortal() {
 		outScale			= 0f;
-		base.transform.localScale = Vector3.zero;
+		transform.localScale = Vector3.zero;
 	}
 
 	public override void Tick() {
@@ -127,7 +124,7 @@ public class CPortal : CObject {
 
 					state			= CPortal.CollectableState.state_ready;
 				}
-				base.transform.localScale = Vector3.one * outScale;
+				transform.localScale = Vector3.one * outScale;
 			}
 		}
 	}

@@ -1773,7 +1773,7 @@ public class Motorcycle_Controller : MonoBehaviour
 			{
 				float total = (_nextWaypoint.transform.position - _lastWaypoint.transform.position).sqrMagnitude;
 				
-				float current = (_nextWaypoint.transform.position - base.gameObject.transform.position).sqrMagnitude;
+				float current = (_nextWaypoint.transform.position - gameObject.transform.position).sqrMagnitude;
 				// Uses squared distances, so progress is not linear. Halfway between the two
 				// waypoints gives 1 - 0.25 = 0.75. Zero is returned when either waypoint is
 				// missing.
@@ -2097,13 +2097,13 @@ public class Motorcycle_Controller : MonoBehaviour
 			if(Mathf.Abs(angs) > m_AirCorrectZThresh){
 				// When airborne, spin is added opposite to any roll or pitch past its threshold,
 				// levelling the car before landing.
-				base.rigidbody.angularVelocity += Quaternion.identity * (base.rigidbody.transform.forward*Mathf.Sign(angs)*-1*m_AirCorrectZForce);
+				rigidbody.angularVelocity += Quaternion.identity * (rigidbody.transform.forward*Mathf.Sign(angs)*-1*m_AirCorrectZForce);
 			}
 			
 			float angx = getPitchDegrees();
 			
 			if(Mathf.Abs(angx) > m_airCorrectXThresh){
-				base.rigidbody.angularVelocity += Quaternion.identity * (base.rigidbody.transform.right*Mathf.Sign(angx)*-1*m_AirCorrectXForce);
+				rigidbody.angularVelocity += Quaternion.identity * (rigidbody.transform.right*Mathf.Sign(angx)*-1*m_AirCorrectXForce);
 			}
 		}
 	}
@@ -2189,11 +2189,11 @@ public class Motorcycle_Controller : MonoBehaviour
 	
 	public float getForwardSpeed()
 	{
-		return base.transform.InverseTransformDirection(body.velocity).z;
+		return transform.InverseTransformDirection(body.velocity).z;
 	}
 	public float getSideSpeed()
 	{
-		return base.transform.InverseTransformDirection(body.velocity).x;
+		return transform.InverseTransformDirection(body.velocity).x;
 	}
 	
 	private void FixedUpdate()
@@ -2594,18 +2594,18 @@ public class Motorcycle_Controller : MonoBehaviour
 	
 	float getPitch()
 	{
-		Quaternion q = base.rigidbody.rotation;
+		Quaternion q = rigidbody.rotation;
 		return Mathf.Atan2(2*(q.y*q.z+q.w*q.x), q.w*q.w-q.x*q.x-q.y*q.y+q.z*q.z);
 	}
 	
 	float getYaw(){
-		Quaternion q = base.rigidbody.rotation;
+		Quaternion q = rigidbody.rotation;
 		return Mathf.Asin(-2*(q.x*q.z-q.w*q.y));
 	}
 	
 	float getRoll()
 	{
-		Quaternion q = base.rigidbody.rotation;
+		Quaternion q = rigidbody.rotation;
 		return Mathf.Atan2(2*(q.x*q.y+q.w*q.z), q.w*q.w+q.x*q.x-q.y*q.y-q.z*q.z);
 	}
 	
@@ -2633,12 +2633,12 @@ public class Motorcycle_Controller : MonoBehaviour
 	
 	public void setLocalRotationSpeed(Vector3 inVec)
 	{
-		base.rigidbody.angularVelocity = inVec;	
+		rigidbody.angularVelocity = inVec;	
 	}
 	
 	public Vector3 getLocalRotationSpeed()
 	{
-		Vector3 angs = base.rigidbody.transform.InverseTransformDirection( rigidbody.angularVelocity );
+		Vector3 angs = rigidbody.transform.InverseTransformDirection( rigidbody.angularVelocity );
 		return angs;
 	}
 	
@@ -2679,15 +2679,15 @@ public class Motorcycle_Controller : MonoBehaviour
 	{
 		// Rotating by -360 + inDegrees gives the same orientation as inDegrees.
 		Quaternion degreesToAdd = Quaternion.AngleAxis(-360 + inDegrees, Vector3.forward);
-		Quaternion originalRot = base.rigidbody.rotation;
+		Quaternion originalRot = rigidbody.rotation;
 		
 		rigidbody.transform.eulerAngles = (originalRot * degreesToAdd).eulerAngles;
 	}
 	
 	public void killVelocity()
 	{
-		base.rigidbody.velocity = Vector3.zero;
-		base.rigidbody.angularVelocity = Vector3.zero;
+		rigidbody.velocity = Vector3.zero;
+		rigidbody.angularVelocity = Vector3.zero;
 	}
 	
 	public void setTexture(int inTexture)
@@ -2732,17 +2732,17 @@ public class Motorcycle_Controller : MonoBehaviour
 		if(rigidbody.velocity.sqrMagnitude > (200*200))
 		{
 			if(isPlayerVehicle){
-				Debug.LogError("Please ensure a train did this (VEL): " + base.rigidbody.velocity.magnitude);
+				Debug.LogError("Please ensure a train did this (VEL): " + rigidbody.velocity.magnitude);
 			}
-			base.rigidbody.velocity *= 0.95f;
+			rigidbody.velocity *= 0.95f;
 		}
 		
 		if(rigidbody.angularVelocity.sqrMagnitude > (100 * 100))
 		{
 			if(isPlayerVehicle){
-				Debug.LogError("Please ensure a train did this (ANG): " + base.rigidbody.angularVelocity.magnitude);
+				Debug.LogError("Please ensure a train did this (ANG): " + rigidbody.angularVelocity.magnitude);
 			}
-			base.rigidbody.angularVelocity *= 0.95f;
+			rigidbody.angularVelocity *= 0.95f;
 		}
 	}
 }

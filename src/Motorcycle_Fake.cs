@@ -1,9 +1,6 @@
 using UnityEngine;
 
 public class Motorcycle_Fake : MonoBehaviour {
-	public Motorcycle_Fake() {
-	}
-
 	public void setTexture(int inTexture) {
 
 		// Looks up the airplane registered under this id and loads the material named by its
