@@ -400,8 +400,8 @@ public class ControlHandler : MonoBehaviour
             if(Input.GetKey(KeyCode.RightArrow) || Input.GetAxisRaw("Horizontal") > 0f){ rightDown = true; } 
 
 
-            // Keeps the analogue magnitude so a half-pushed stick steers half as hard; line 465
-            // only fills in 1 when no magnitude was set.
+            // Keeps the analogue magnitude so a half-pushed stick steers half as hard; the check
+            // further down only fills in 1 when no magnitude was set.
             if(Input.GetAxisRaw("Horizontal") != 0f){ horzAmount = Mathf.Abs(Input.GetAxisRaw("Horizontal")); }
 
 
@@ -487,27 +487,27 @@ public class ControlHandler : MonoBehaviour
 			if(! Persistent.analogue)
 			{
 
-                float doorPos        = 0.08f;
-                float midPoint      = 0.04f;
+                float pitchThreshold = 0.08f;
+                float steerThreshold = 0.04f;
 
                 if(tilt_enabled)
                 {
                     // Tilt beyond 0.04 either way steers, and its size becomes the steer amount,
                     // capped at 1 below.
-                    if(TiltQuat.self.xPos < -midPoint) {
+                    if(TiltQuat.self.xPos < -steerThreshold) {
 
 					    leftDown = true;
                     }
-                    if(TiltQuat.self.xPos > midPoint) {
+                    if(TiltQuat.self.xPos > steerThreshold) {
 					    rightDown = true;
                     }
                     
 
-                    if(TiltQuat.self.xPos < -midPoint) {
+                    if(TiltQuat.self.xPos < -steerThreshold) {
 
 					    horzAmount = Mathf.Abs(TiltQuat.self.xPos);
                     }
-                    if(TiltQuat.self.xPos > midPoint) {
+                    if(TiltQuat.self.xPos > steerThreshold) {
 					    horzAmount = Mathf.Abs(TiltQuat.self.xPos);
                     }
                 }
@@ -523,75 +523,75 @@ public class ControlHandler : MonoBehaviour
             {
 
                 // 0.08 dead zone on both stick axes; inside it the stick adds no direction.
-                float someVal = 0.08f;
+                float deadZone = 0.08f;
 
-                if(joystick.posx < -someVal) {
+                if(joystick.posx < -deadZone) {
                     leftDown = true;
                 }
-                if(joystick.posx > someVal) {
+                if(joystick.posx > deadZone) {
                     rightDown = true;
                 }
-                if(joystick.posy < -someVal) {
+                if(joystick.posy < -deadZone) {
                     downDown = true;
                 }
-                if(joystick.posy > someVal) {
+                if(joystick.posy > deadZone) {
                     upDown = true;
                 }
                 
 
-                if(joystick.posx < -someVal) {
+                if(joystick.posx < -deadZone) {
 
                     horzAmount = Mathf.Abs(joystick.posx);
                 }
-                if(joystick.posx > someVal) {
+                if(joystick.posx > deadZone) {
                     horzAmount = Mathf.Abs(joystick.posx);
                 }
-                if(joystick.posy < -someVal) {
+                if(joystick.posy < -deadZone) {
                     vertAmount = Mathf.Abs(joystick.posy);
                 }
-                if(joystick.posy > someVal) {
+                if(joystick.posy > deadZone) {
                     vertAmount = Mathf.Abs(joystick.posy);
                 }
 
-                float doorPos        = 0.08f;
-                float midPoint      = 0.04f;
+                float pitchThreshold = 0.08f;
+                float steerThreshold = 0.04f;
 
                 if(tilt_enabled)
                 {
-                    if(TiltQuat.self.xPos < -midPoint) {
+                    if(TiltQuat.self.xPos < -steerThreshold) {
 
 					    leftDown = true;
                     }
-                    if(TiltQuat.self.xPos > midPoint) {
+                    if(TiltQuat.self.xPos > steerThreshold) {
 					    rightDown = true;
                     }
                     
 
                     // Forward and back tilt uses the wider 0.08 band so small pitch changes do not
                     // trigger up or down.
-                    if(TiltQuat.self.yPos < -doorPos) {
+                    if(TiltQuat.self.yPos < -pitchThreshold) {
 
 					    downDown = true;
                     }
-                    if(TiltQuat.self.yPos > doorPos) {
+                    if(TiltQuat.self.yPos > pitchThreshold) {
 					    upDown = true;
                     }
                     
 
-                    if(TiltQuat.self.xPos < -midPoint) {
+                    if(TiltQuat.self.xPos < -steerThreshold) {
 
 					    horzAmount = Mathf.Abs(TiltQuat.self.xPos);
                     }
-                    if(TiltQuat.self.xPos > midPoint) {
+                    if(TiltQuat.self.xPos > steerThreshold) {
 					    horzAmount = Mathf.Abs(TiltQuat.self.xPos);
                     }
                     
 
-                    if(TiltQuat.self.yPos < -doorPos) {
+                    if(TiltQuat.self.yPos < -pitchThreshold) {
 
 					    vertAmount = Mathf.Abs(TiltQuat.self.yPos);
                     }
-                    if(TiltQuat.self.yPos > doorPos) {
+                    if(TiltQuat.self.yPos > pitchThreshold) {
 					    vertAmount = Mathf.Abs(TiltQuat.self.yPos);
                     }
                 }

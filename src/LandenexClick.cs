@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class LandenexClick : MonoBehaviour
 {
 	public bool runOnGui = false;
-	Collider myTexture;
+	Collider myCollider;
 	bool initialised = false;
 	int clickTimer = 0;
 	int clickTimerMax = 20;
@@ -28,11 +28,11 @@ public class LandenexClick : MonoBehaviour
 	{
 		if( !initialised )
 		{
-			Collider inTexture = gameObject.GetComponent<Collider>();
+			Collider inCollider = gameObject.GetComponent<Collider>();
 			
-			if( inTexture != null )
+			if( inCollider != null )
 			{
-				initialise( inTexture );
+				initialise( inCollider );
 			}
 		}
 	}
@@ -41,9 +41,9 @@ public class LandenexClick : MonoBehaviour
 	/// Lets a caller pick the collider when the object has none, or to use a different one; nothing
 	/// is tested until this runs.
 	/// </summary>
-	public void initialise( Collider inTexture )
+	public void initialise( Collider inCollider )
 	{
-		myTexture = inTexture;
+		myCollider = inCollider;
 		initialised = true;
 	}
 	
@@ -76,7 +76,7 @@ public class LandenexClick : MonoBehaviour
 					Ray ray = LandenexCam.cam.ScreenPointToRay( new Vector3( t.position.x, t.position.y, 0 ) );
 					if( Physics.Raycast( ray, out hitInfo, castDist ) )
 					{
-						if( hitInfo.collider == myTexture )
+						if( hitInfo.collider == myCollider )
 						{
 							// The touch branch resets LastTouch.lastTouch; the mouse branch never
 							// does.
@@ -119,7 +119,7 @@ public class LandenexClick : MonoBehaviour
 				Ray ray = LandenexCam.cam.ScreenPointToRay( Input.mousePosition );
 				if( Physics.Raycast( ray, out hitInfo, castDist ) )
 				{
-					if( hitInfo.collider == myTexture )
+					if( hitInfo.collider == myCollider )
 					{
 						calculateHitInfo( hitInfo );
 						
@@ -134,7 +134,7 @@ public class LandenexClick : MonoBehaviour
 	
 	public bool clicked()
 	{
-		if( myTexture == null )
+		if( myCollider == null )
 		{
 			return false;
 		}
@@ -158,8 +158,7 @@ public class LandenexClick : MonoBehaviour
 			   Application.platform == RuntimePlatform.IPhonePlayer
 			   )
 			{
-				// Despite its name, inHere is cleared when some touch is on the collider.
-				bool inHere = true;
+				bool noTouchInside = true;
 				
 				int tNumTouches = Input.touches.Length;
 				
@@ -168,14 +167,14 @@ public class LandenexClick : MonoBehaviour
 					Ray ray = LandenexCam.cam.ScreenPointToRay( new Vector3( t.position.x, t.position.y, 0 ) );
 					if( Physics.Raycast( ray, out hitInfo, castDist ) )
 					{
-						if( hitInfo.collider == myTexture )
+						if( hitInfo.collider == myCollider )
 						{
-							inHere = false;
+							noTouchInside = false;
 						}
 					}
 				}
 				
-				if( !inHere )
+				if( !noTouchInside )
 				{
 					wasDownInside = true;
 				}
@@ -193,7 +192,7 @@ public class LandenexClick : MonoBehaviour
 					return true;
 				}
 				
-				if( inHere )
+				if( noTouchInside )
 				{
 					wasDownInside = false;
 				}
@@ -207,7 +206,7 @@ public class LandenexClick : MonoBehaviour
 				Ray ray = LandenexCam.cam.ScreenPointToRay( Input.mousePosition );
 				if( Physics.Raycast( ray, out hitInfo, castDist ) )
 				{
-					if( hitInfo.collider == myTexture )
+					if( hitInfo.collider == myCollider )
 					{
 						if( Input.GetMouseButtonDown( 0 ) )
 						{

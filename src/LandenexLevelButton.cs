@@ -117,7 +117,7 @@ public class LandenexLevelButton : LandenexButton
                 SoundHandler.playClip(SoundHandler.self.clip_Smashed_2, true, 1);
                 // On a locked level, "yes" opens the purchase menu and "no" goes back to the
                 // simple level select.
-                LandenexManager.self.messageBoxYesNo("Locked!", "Would you like to unlock every level?", HandleHandleokFunctioninOKFunction, HandleHandleYESFunction);
+                LandenexManager.self.messageBoxYesNo("Locked!", "Would you like to unlock every level?", HandleHandleNOFunction, HandleHandleYESFunction);
             }
         }
 
@@ -131,7 +131,7 @@ public class LandenexLevelButton : LandenexButton
         Landenex_Purchase.show(true, "");
     }
 
-    void HandleHandleokFunctioninOKFunction()
+    void HandleHandleNOFunction()
     {
         Landenex_LevelSelectSimple.show(false, false);
     }

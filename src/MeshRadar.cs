@@ -70,12 +70,12 @@ public class MeshRadar : MonoBehaviour
 		{
 			if (go.collectable)
 			{
-				cVal(go.gameObject);
+				checkClosest(go.gameObject);
 			}
 		}
 	}
 	
-	void cVal(GameObject go)
+	void checkClosest(GameObject go)
 	{
 		if (go != null)
 		{

@@ -1552,7 +1552,7 @@ public class Motorcycle_Controller : MonoBehaviour
 				
 				// If the restore index wrapped to a larger number than the next index, the car is
 				// moved back across the start line, so the lap is taken back below.
-				bool steppff = (startIndex > m_nextWaypointIndex);
+				bool movedBackOverStart = (startIndex > m_nextWaypointIndex);
 				
 				_unstickRestorationPoint = findUnclaimedWaypoint(startIndex);
 
@@ -1573,7 +1573,7 @@ public class Motorcycle_Controller : MonoBehaviour
 				_nextWaypoint = nextW;
 				_lastWaypoint = _unstickRestorationPoint;
 				
-				if(steppff)
+				if(movedBackOverStart)
 				{
 					currentLap--;
 				}
@@ -1604,9 +1604,9 @@ public class Motorcycle_Controller : MonoBehaviour
 				Vector3 targ = new Vector3(_nextWaypoint.transform.position.x, _thisTransform.position.y,_nextWaypoint.transform.position.z);
 				Vector3 other = new Vector3(_lastWaypoint.transform.position.x,_thisTransform.position.y,_lastWaypoint.transform.position.z);
 					
-				Vector3 is_ = (targ - other).normalized;
+				Vector3 direction = (targ - other).normalized;
 				
-				_thisTransform.LookAt(targ + is_);
+				_thisTransform.LookAt(targ + direction);
 				
 				Puff.makePuff(_thisTransform.position);
 			}
@@ -2028,18 +2028,18 @@ public class Motorcycle_Controller : MonoBehaviour
 	{
 		if(inSuspensionOver != null)
 		{
-			float mol = 1f;
+			float gravityFactor = 1f;
 			
 			// Gravity zones press 50 times harder along each wheel's own down axis, so the car
 			// holds onto inverted track.
 			if(_in_gravity){
-				mol = 50F;
+				gravityFactor = 50F;
 			}
 			
 			if(inSuspensionOver.getGrounded())
 			{
 				// The default gives 1.4474 * 9.8, about 14.2, per grounded wheel.
-				float targStrengthResult = m_stickFactorGround * 9.8f * mol;
+				float targStrengthResult = m_stickFactorGround * 9.8f * gravityFactor;
 				
 				body.AddForceAtPosition(inSuspensionOver.transform.up*-1*targStrengthResult,inSuspensionOver.getLastHitPoint());
 			}

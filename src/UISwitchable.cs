@@ -6,12 +6,12 @@ public class UISwitchable : MonoBehaviour {
 	/// <summary>
 	/// 0.5 stays as the mirrored value unless the relative anchor is exactly 0 or 1.
 	/// </summary>
-	float oLS = 0.5f;
-	float oRS = 0.5f;
-	float notoLS = 0.5f;
-	float notoRS = 0.5f;
-	int oLA;
-	int oRA;
+	float leftRelative = 0.5f;
+	float rightRelative = 0.5f;
+	float mirroredLeftRelative = 0.5f;
+	float mirroredRightRelative = 0.5f;
+	int leftAbsolute;
+	int rightAbsolute;
 	UISprite mSprite;
 	bool anchorSwitch;
 	bool turnUpdateOff;
@@ -28,14 +28,14 @@ public class UISwitchable : MonoBehaviour {
 		
 		originalLeft = transform.position.x;
 		mSprite = GetComponent<UISprite>();
-		oLA = mSprite.leftAnchor.absolute;
-		oRA = mSprite.rightAnchor.absolute;
-		oLS = mSprite.leftAnchor.relative;
-		oRS = mSprite.rightAnchor.relative;
+		leftAbsolute = mSprite.leftAnchor.absolute;
+		rightAbsolute = mSprite.rightAnchor.absolute;
+		leftRelative = mSprite.leftAnchor.relative;
+		rightRelative = mSprite.rightAnchor.relative;
 		
 		// Mirrors edge anchors, so 0 (left edge) becomes 1 (right edge) and the reverse.
-		if (oLS == 0){ notoLS = 1.0f; } else if (oLS == 1){ notoLS = 0.0f; }
-		if (oRS == 0){ notoRS = 1.0f; } else if (oRS == 1){ notoRS = 0.0f; }
+		if (leftRelative == 0){ mirroredLeftRelative = 1.0f; } else if (leftRelative == 1){ mirroredLeftRelative = 0.0f; }
+		if (rightRelative == 0){ mirroredRightRelative = 1.0f; } else if (rightRelative == 1){ mirroredRightRelative = 0.0f; }
 	}
 	
 	public void setSwitched(bool setSwitch = false) {
@@ -44,9 +44,9 @@ public class UISwitchable : MonoBehaviour {
 		
 		if (hasInitialised){
 			anchorSwitch = setSwitch;
-			UIJoystick jyk = GetComponent<UIJoystick>();
-			if (jyk != null){
-				jyk.dirtyFlagDirty();
+			UIJoystick joystick = GetComponent<UIJoystick>();
+			if (joystick != null){
+				joystick.dirtyFlagDirty();
 			}
 			setValues ();
 		}
@@ -66,11 +66,11 @@ public class UISwitchable : MonoBehaviour {
 					// Left and right swap with their offsets negated. For example, left (0, 20)
 					// and right (0, 120) become left (1, -120) and right (1, -20), mirroring the
 					// widget across the screen.
-					mSprite.leftAnchor.Set (notoRS, -oRA);
-					mSprite.rightAnchor.Set (notoLS, -oLA);
+					mSprite.leftAnchor.Set (mirroredRightRelative, -rightAbsolute);
+					mSprite.rightAnchor.Set (mirroredLeftRelative, -leftAbsolute);
 				} else {
-					mSprite.leftAnchor.Set (oLS, oLA);
-					mSprite.rightAnchor.Set (oRS, oRA);
+					mSprite.leftAnchor.Set (leftRelative, leftAbsolute);
+					mSprite.rightAnchor.Set (rightRelative, rightAbsolute);
 				}
 			// Anchors update every frame only until the next LateUpdate, which sets them back to
 			// OnEnable.
