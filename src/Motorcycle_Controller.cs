@@ -2638,8 +2638,7 @@ public class Motorcycle_Controller : MonoBehaviour
 	
 	public Vector3 getLocalRotationSpeed()
 	{
-		Vector3 angs = rigidbody.transform.InverseTransformDirection( rigidbody.angularVelocity );
-		return angs;
+		return rigidbody.transform.InverseTransformDirection( rigidbody.angularVelocity );
 	}
 	
 	public float getRollDegrees()
